@@ -548,7 +548,7 @@ public class GamePlayer : MonoBehaviour
 		{
 			this.m_PlayerObject.animation.CrossFade(doubleJump ? "jump_flip" : "jump");
 		}
-		Mission.AddProgressToMissions(doubleJump ? MissionType.UseDoubleJump : MissionType.Jump, 1.0f);
+		Mission.AddProgressToMissions(doubleJump ? MissionType.DoubleJumps : MissionType.Jumps, 1.0f);
 	}
 	
 	public void ChangeSkin()
@@ -2251,11 +2251,6 @@ public class GamePlayer : MonoBehaviour
 			if (GameData.ScoreThisRun >= 10000000)
 				AchievementData.Achievements[36].Progress = 1;
 				
-			if (GameData.DistanceThisRun >= 42195)
-				AchievementData.Achievements[37].Progress = 1;
-			
-			if (GameData.ScoreThisRun >= 2147483647)
-				AchievementData.Achievements[38].Progress = 1;
 		}
 
 		private void AwardAchievementsBeforeEnd()

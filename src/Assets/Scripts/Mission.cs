@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using FenreNo.Async;
 using System;
 
 public class Mission

@@ -127,7 +127,7 @@ public class MenuDailyTask : IMenu
 		
 		PlayerData.ShowingNewDailyMissionTag = false;
 		
-		if(GameConstants.CompileForPridaraWebPortal)
+		if(GameConstants.CompileForKibaWebPortal)
 		{
 			MoreGamesButton.transform.localPosition = new Vector3(-105, 70, 0);
 			BackButton.transform.localPosition = new Vector3(229, 70, 0);

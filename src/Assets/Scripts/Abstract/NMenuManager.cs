@@ -438,10 +438,13 @@ public class NMenuManager : IMenuManager
 
     public override void DisplayMoreCoinsMenu()
     {
+        PushMenu(m_MenuMoreCoins);
     }
 
     public void DisplayMoreCoinsWithResourcesPack()
     {
+        PushMenu(m_MenuMoreCoins);
+        m_MenuMoreCoins.StartCoroutine(m_MenuMoreCoins.InitBuyResourcesPack());
     }
 
     public override void DisplayPauseMenu()
@@ -470,6 +473,7 @@ public class NMenuManager : IMenuManager
 
     public override void DisplayGetJarMenu()
     {
+        PushMenu(m_MenuGetJar);
     }
 
     public void DisplayFreeGemsInfoPanel()
@@ -498,26 +502,32 @@ public class NMenuManager : IMenuManager
 
     public void DisplayXmas12DaysMenu()
     {
+        PushMenu(m_Xmas12DaysMenu);
     }
 
     public void Display7DaysLoveMenu()
     {
+        PushMenu(m_CupidMenu);
     }
 
     public void Display7DaysEasterMenu()
     {
+        PushMenu(m_EasterBunnyMenu);
     }
 
     public void DisplayEasterBunnyInfoMenu()
     {
+        PushMenu(m_EasterBunnyMenuInfo);
     }
 
     public void DisplayFootballMenu()
     {
+        PushMenu(m_FootballMenu);
     }
 
     public void DisplayIndiaMenu()
     {
+        PushMenu(m_IndiaMenu);
     }
 
     public void DisplayPromotionMenu()

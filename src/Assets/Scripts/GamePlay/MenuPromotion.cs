@@ -53,7 +53,7 @@ public class MenuPromotion : IMenu
 			
 			if(menuCostume.Characters.IsCharacterLocked(characterData.characterName))
 			{
-				if (NMenuManager.Manager.CanSpendAmountAndPurchase(menuCostume.Characters.GetPriceForPrefab(characterData.characterName)) == NMenuManager.PurchaseResult.HAS_ENOUGH_COINS)
+				if (NMenuManager.Manager.CanSpendAmountAndPurchase(menuCostume.Characters.GetPriceForPrefab(characterData.characterName)) == NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
 				{
 					Flurry.TrackEvent("PromotionBuyCoinPressed");
 					GoogleAnalytics.TrackEvent(GoogleAnalytics.CATEGORY_COSTUMESCREEN, "Promotion Costume", "Promo");

@@ -212,7 +212,7 @@ public class MenuDeath : IMenu
 		
 		AchievementData.SendAchievementsToGameCenter();
 		
-		if( GameConstants.CompileForPridaraWebPortal )
+		if( GameConstants.CompileForKibaWebPortal )
 		{
 			MoreGamesButton.transform.localPosition = new Vector3( 184.0f, 5.0f, 0.0f );
 			MoreGamesButton.transform.localScale = new Vector3( 0.75f, 0.75f, 0.0f );

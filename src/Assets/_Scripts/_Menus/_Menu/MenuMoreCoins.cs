@@ -785,12 +785,12 @@ public class MenuMoreCoins : IMenu
 		if (SaleManager.IsSaleDay())
 		{
 			TrackPurchaseForUniqueUser(AVInAppUnity.BronzePurchasePromo);
-			PlayerData.Coins += 9999L;
+			PlayerData.Coins += 9999;
 		}
 		else
 		{
 			TrackPurchaseForUniqueUser(AVInAppUnity.BronzePurchase);
-			PlayerData.Coins += 4999L;
+			PlayerData.Coins += 4999;
 		}
 		GameData.CoinsToSpend = PlayerData.Coins;
 		AudioManager.PlayShopUpgrade();
@@ -804,13 +804,13 @@ public class MenuMoreCoins : IMenu
 		if (SaleManager.IsSaleDay())
 		{
 			TrackPurchaseForUniqueUser(AVInAppUnity.SilverPurchasePromo);
-			PlayerData.Coins += 75000L;
+			PlayerData.Coins += 75000;
 			Flurry.TrackEvent("PurchaseMade (50,000 Coins Promo)", PlayerData.NumTimesPlayedBracketed, "Total Runs");
 		}
 		else
 		{
 			TrackPurchaseForUniqueUser(AVInAppUnity.SilverPurchase);
-			PlayerData.Coins += 50000L;
+			PlayerData.Coins += 50000;
 			Flurry.TrackEvent("PurchaseMade (50,000 Coins)", PlayerData.NumTimesPlayedBracketed, "Total Runs");
 		}
 		GameData.CoinsToSpend = PlayerData.Coins;
@@ -822,7 +822,7 @@ public class MenuMoreCoins : IMenu
 	private void OnCoinCPurchaseBought()
 	{
 		TrackPurchaseForUniqueUser(AVInAppUnity.GoldPurchase);
-		PlayerData.Coins += 300000L;
+		PlayerData.Coins += 300000;
 		GameData.CoinsToSpend = PlayerData.Coins;
 		AudioManager.PlayShopUpgrade();
 		NMenuManager.Manager.UpdateMenuCoinDisplay();
@@ -835,7 +835,7 @@ public class MenuMoreCoins : IMenu
 		if (PlayerPrefs.GetInt("somegreatkey", 0) != 1)
 		{
 			TrackPurchaseForUniqueUser(AVInAppUnity.DiamondPurchase);
-			PlayerData.Coins += 150000L;
+			PlayerData.Coins += 150000;
 			GameData.CoinsToSpend = PlayerData.Coins;
 			NMenuManager.Manager.UpdateMenuCoinDisplay();
 			PlayerData.SkinFUnlocked = 1;
@@ -859,8 +859,8 @@ public class MenuMoreCoins : IMenu
 		if (PlayerPrefs.GetInt("somegreatkey_pro", 0) != 1)
 		{
 			TrackPurchaseForUniqueUser(AVInAppUnity.ResourceProPurchase);
-			PlayerData.Gems += 100L;
-			PlayerData.Coins += 250000L;
+			PlayerData.Gems += 100;
+			PlayerData.Coins += 250000;
 			GameData.CoinsToSpend = PlayerData.Coins;
 			NMenuManager.Manager.UpdateMenuCoinDisplay();
 			PlayerData.DoubleJump += 5;
@@ -882,7 +882,7 @@ public class MenuMoreCoins : IMenu
 	private void OnCoinEPurchaseBought()
 	{
 		TrackPurchaseForUniqueUser(AVInAppUnity.GoldLargePurchase);
-		PlayerData.Coins += 1000000L;
+		PlayerData.Coins += 1000000;
 		GameData.CoinsToSpend = PlayerData.Coins;
 		AudioManager.PlayShopUpgrade();
 		NMenuManager.Manager.UpdateMenuCoinDisplay();
@@ -893,7 +893,7 @@ public class MenuMoreCoins : IMenu
 	private void OnCoinFPurchaseBought()
 	{
 		TrackPurchaseForUniqueUser(AVInAppUnity.GoldSuperLargePurchase);
-		PlayerData.Coins += 2200000L;
+		PlayerData.Coins += 2200000;
 		GameData.CoinsToSpend = PlayerData.Coins;
 		AudioManager.PlayShopUpgrade();
 		NMenuManager.Manager.UpdateMenuCoinDisplay();
@@ -906,13 +906,13 @@ public class MenuMoreCoins : IMenu
 		if (SaleManager.IsSaleDay())
 		{
 			TrackPurchaseForUniqueUser(AVInAppUnity.GemPurchase1Promo);
-			PlayerData.Gems += 50L;
+			PlayerData.Gems += 50;
 			Flurry.TrackEvent("PurchaseMade (50 Gems Promo)", PlayerData.NumTimesPlayedBracketed, "Total Runs");
 		}
 		else
 		{
 			TrackPurchaseForUniqueUser(AVInAppUnity.GemPurchase1);
-			PlayerData.Gems += 30L;
+			PlayerData.Gems += 30;
 			Flurry.TrackEvent("PurchaseMade (50 Gems)", PlayerData.NumTimesPlayedBracketed, "Total Runs");
 		}
 		GameData.GemsToSpend = PlayerData.Gems;
@@ -923,7 +923,7 @@ public class MenuMoreCoins : IMenu
 
 	private void OnGemPack2Bought()
 	{
-		PlayerData.Gems += 150L;
+		PlayerData.Gems += 150;
 		GameData.GemsToSpend = PlayerData.Gems;
 		AudioManager.PlayShopUpgrade();
 		NMenuManager.Manager.UpdateMenuCoinDisplay();
@@ -934,7 +934,7 @@ public class MenuMoreCoins : IMenu
 	private void OnGemPack3Bought()
 	{
 		TrackPurchaseForUniqueUser(AVInAppUnity.GemPurchase3);
-		PlayerData.Gems += 450L;
+		PlayerData.Gems += 450;
 		GameData.GemsToSpend = PlayerData.Gems;
 		AudioManager.PlayShopUpgrade();
 		NMenuManager.Manager.UpdateMenuCoinDisplay();
@@ -945,7 +945,7 @@ public class MenuMoreCoins : IMenu
 	private void OnGemPack4Bought()
 	{
 		TrackPurchaseForUniqueUser(AVInAppUnity.GemPurchase4);
-		PlayerData.Gems += 1500L;
+		PlayerData.Gems += 1500;
 		GameData.GemsToSpend = PlayerData.Gems;
 		AudioManager.PlayShopUpgrade();
 		NMenuManager.Manager.UpdateMenuCoinDisplay();

@@ -350,7 +350,7 @@ public class MenuStore : IMenu
         NGUITools.SetActive(MoreCoinsButton.gameObject, false);
         NGUITools.SetActive(StoreAlert.gameObject, false);
 
-        if (GameConstants.CompileForPridaraWebPortal)
+        if (GameConstants.CompileForKibaWebPortal)
         {
             MoreGamesButton.transform.localPosition = new Vector3(-105f, 70f, -2);
             BackButton.transform.localPosition = new Vector3(229f, 70f, -2);
@@ -612,7 +612,7 @@ public class MenuStore : IMenu
 
         int slowPrice = PlayerData.TimeSlowPrices[PlayerData.TimeSlow];
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(slowPrice);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         PlayerData.TimeSlow++;
@@ -630,7 +630,7 @@ public class MenuStore : IMenu
 
         int price = PlayerData.SprintPrices[PlayerData.Sprint];
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(price);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         PlayerData.Sprint++;
@@ -648,7 +648,7 @@ public class MenuStore : IMenu
 
         int price = PlayerData.InvincibilityPrices[PlayerData.Invincibility];
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(price);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         PlayerData.Invincibility++;
@@ -666,7 +666,7 @@ public class MenuStore : IMenu
 
         int price = PlayerData.CoinMultiplierPrices[PlayerData.CoinMultiplier];
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(price);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         PlayerData.CoinMultiplier++;
@@ -684,7 +684,7 @@ public class MenuStore : IMenu
 
         int price = PlayerData.MagnetPrices[PlayerData.Magnet];
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(price);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         PlayerData.Magnet++;
@@ -702,7 +702,7 @@ public class MenuStore : IMenu
 
         int price = PlayerData.TripleValuePrices[PlayerData.TripleValue];
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(price);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         PlayerData.TripleValue++; 
@@ -720,7 +720,7 @@ public class MenuStore : IMenu
 
         int price = PlayerData.DoubleJumpPrice;
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(price);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         PlayerData.DoubleJump++;
@@ -735,7 +735,7 @@ public class MenuStore : IMenu
     {
         int price = PlayerData.ResurrectionPrice;
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(price);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         PlayerData.Resurrection++;
@@ -750,7 +750,7 @@ public class MenuStore : IMenu
     {
         int price = PlayerData.SuperResurrectionPrice;
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(price);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         PlayerData.SuperResurrection++;
@@ -768,7 +768,7 @@ public class MenuStore : IMenu
 
         int price = PlayerData.BoostPrice;
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(price);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         PlayerData.Boost++;
@@ -786,7 +786,7 @@ public class MenuStore : IMenu
 
         int price = PlayerData.SuperBoostPrice;
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(price);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         PlayerData.SuperBoost++;
@@ -804,7 +804,7 @@ public class MenuStore : IMenu
 
         int price = PlayerData.PermaDoubleJumpPrice;
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(price);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         PlayerData.PermaDoubleJump++;
@@ -822,7 +822,7 @@ public class MenuStore : IMenu
 
         int price = PlayerData.PermaBoostPrice;
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(price);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         PlayerData.PermaBoost++;
@@ -840,7 +840,7 @@ public class MenuStore : IMenu
 
         int price = PlayerData.PermaSuperBoostPrice;
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(price);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         PlayerData.PermaSuperBoost++;
@@ -855,7 +855,7 @@ public class MenuStore : IMenu
     {
         int price = PlayerData.MysteryBoxPrice;
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(price);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         NMenuManager.Manager.DisplayMysteryBox();
@@ -867,7 +867,7 @@ public class MenuStore : IMenu
     {
         int price = PlayerData.MysteryBoxMorePrice;
         var result = NMenuManager.Manager.CanSpendAmountAndPurchase(price);
-        if (result != NMenuManager.PurchaseResult.Ok)
+        if (result != NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
             return;
 
         NMenuManager.Manager.GetMysteryMenu().boughtAmount = 10;

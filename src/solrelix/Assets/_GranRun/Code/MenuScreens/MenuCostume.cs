@@ -345,7 +345,7 @@ public class MenuCostume : IMenu
 				{
 					NMenuManager.Manager.DisplayPromotionMenu();
 				}
-				else if (NMenuManager.Manager.CanSpendAmountAndPurchase(Characters.GetPriceForPrefab(selectedCharacter.characterName)) == MenuMain.UserResponse.Yes)
+				else if (NMenuManager.Manager.CanSpendAmountAndPurchase(Characters.GetPriceForPrefab(selectedCharacter.characterName)) == NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
 				{
 					// track the event in flurry
 					Flurry.TrackEvent("CharacterBought", selectedCharacter.Name, "Costume", PlayerData.NumTimesPlayedBracketed, "Total Runs");

@@ -1,0 +1,83 @@
+// The host's commands (DESIGN.md, "The host"): the program reads them from stdin, the tests call them.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public class Commands
+{
+    public bool Done { get; private set; }
+
+    // Runs one command line; returns what it prints (empty for most).
+    public string Run(string line)
+    {
+        var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return "";
+        string arg = words.Length > 1 ? words[1].Trim() : "";
+        switch (words[0])
+        {
+            case "wait":
+                for (int i = (int)Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) * 30); i > 0 && !Engine.QuitRequested; i--) Engine.Step(1 / 30f);
+                return "";
+            case "tap":
+                var button = Find<ButtonEventHandler>(arg);
+                if (button == null) return "no button " + arg;
+                button.gameObject.SendMessage("OnClick");
+                return "";
+            case "key":
+                Engine.HoldKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                Engine.Step(1 / 30f);
+                return "";
+            case "slide":
+                int space = arg.LastIndexOf(' ');
+                var slider = space < 0 ? null : Find<UISlider>(arg.Substring(0, space));
+                if (slider == null) return "no slider " + arg;
+                slider.sliderValue = float.Parse(arg.Substring(space + 1), CultureInfo.InvariantCulture);
+                return "";
+            case "answer":
+                AVMsgBox.Answer(arg == "yes" ? AVMsgBoxResponse.YES : AVMsgBoxResponse.NO);
+                return "";
+            case "show":
+                return Show();
+            case "quit":
+                Done = true;
+                return "";
+        }
+        return "unknown command " + words[0];
+    }
+
+    static IMenu Top => NMenuManager.Manager.MenuStack.Count > 0 ? NMenuManager.Manager.MenuStack.Peek() : null;
+
+    // The menu whose object holds t, if any (no GetComponent: placeholders would grow one).
+    static IMenu Owner(Transform t)
+    {
+        var menus = Object.FindObjectsOfType(typeof(IMenu)).Cast<IMenu>().ToArray();
+        for (; t != null; t = t.parent)
+            foreach (var m in menus) if (m.transform == t) return m;
+        return null;
+    }
+
+    // The active widget named so (FindObjectsOfType gives active ones): the top menu's first, then one not in a hidden menu.
+    static T Find<T>(string name) where T : Component
+    {
+        return Object.FindObjectsOfType(typeof(T)).Cast<T>()
+            .Where(c => c.name == name)
+            .Select(c => (c, menu: Owner(c.transform)))
+            .Where(x => x.menu == null || x.menu == Top || x.menu.IsPanelShowing())
+            .OrderBy(x => x.menu == Top ? 0 : 1)
+            .Select(x => x.c).FirstOrDefault();
+    }
+
+    static string Show()
+    {
+        var top = Top;
+        var text = new StringBuilder("menu: " + top + "\n");
+        foreach (UILabel label in Object.FindObjectsOfType(typeof(UILabel)))
+            if (Owner(label.transform) == top)
+                text.Append(label.name + ": " + (label.text ?? "").Replace("\n", " ") + "\n");
+        var manager = NMenuManager.Manager;
+        return text.Append("coins: " + manager.CurrentCoinsLabel.text + "  gems: " + manager.CurrentGemsLabel2.text).ToString();
+    }
+}

@@ -1,0 +1,121 @@
+// The game's scene, as Unity's scene file would hold it; the engine's scene fill puts placeholders in every field left null.
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Names = GranRunCharacters.CharacterNames;
+
+public static class Scene
+{
+    public static void Load() => Engine.LoadScene(Build);
+
+    static T Add<T>(string name = null, GameObject parent = null) where T : Component
+    {
+        var go = new GameObject(name ?? typeof(T).Name);
+        if (parent != null) go.transform.parent = parent.transform;
+        return go.AddComponent<T>();
+    }
+
+    // flags: c shows the coins, s the shadow background, m the mission tabs
+    static T Menu<T>(string flags, string name = null) where T : IMenu
+    {
+        var m = Add<T>(name);
+        m.RequiresCoinsShown = flags.Contains('c');
+        m.RequiresShadowBackground = flags.Contains('s');
+        m.RequiresMissionPanel = flags.Contains('m');
+        return m;
+    }
+
+    static void Days(IMenu m, int days)
+    {
+        foreach (var f in "DayStamps DayLabels NumberSparkles".Split(' ')) m.GetType().GetField(f).SetValue(m, new GameObject[days]);
+        foreach (var f in "LabelTags DaysRemainingTextPieces".Split(' ')) m.GetType().GetField(f).SetValue(m, new GameObject[2]);
+    }
+
+    static MenuDayPromo Promo(string name, MenuDayPromo.CharacterPromo promo)
+    {
+        var m = Menu<MenuDayPromo>("s", name + "Menu");
+        m.characterPromo = promo;
+        m.dayPromoData = m.gameObject.AddComponent<DayPromoData>();
+        m.dayPromoData.promoName = name;
+        Days(m, 7);
+        return m;
+    }
+
+    static csGranRun.GranRunThemePack Pack() => new csGranRun.GranRunThemePack { SceneryObjects = new GameObject[3] };
+
+    static void Build()
+    {
+        // the managers first: their Awake sets the statics the menus use
+        Add<InputManager>();
+        Add<DailyTaskManager>();
+        Add<AudioManager>();
+        Add<MysterySpreadsheet>();
+        Add<WhatsNewServerData>().URLData = "file://" + Path.Combine(AppContext.BaseDirectory, "WhatsNew.json");
+
+        var camera = Add<Camera>("Main Camera");
+        camera.tag = "MainCamera";
+        camera.gameObject.AddComponent<csSmoothFollow>();
+        var music = camera.gameObject.AddComponent<AudioSource>();
+
+        var run = Add<csGranRun>("GranRun");
+        run.NewYorkPack = Pack();
+        run.RomePack = Pack();
+        run.HollywoodPack = Pack();
+        run.IndiaPack = Pack();
+        Add<GamePlayer>().PlayerMeshPrefabNames = Enum.GetNames(typeof(Names));
+        Add<GameCoinManager>();
+        Add<ChavManager>().ChavPrefabs = new GameObject[3];
+
+        var main = Menu<MenuMain>("c");
+        Menu<MenuMissions>("cm");
+        Menu<MenuPlay>("");
+        Menu<MenuDeath>("c", "DeathMenu");
+        Menu<MenuPause>("s");
+        Menu<MenuResurrection>("s");
+        Menu<MenuStore>("c");
+        Menu<MenuMoreCoins>("c");
+        Menu<MenuOptions>("s");
+        Menu<MenuDailyTask>("c");
+        Menu<MenuAchievements>("");
+        Menu<MenuCollectables>("s");
+        Menu<MenuPromotion>("cs");
+        Menu<MenuMysteryPrize>("s");
+        Menu<MenuOfferWall>("c").musicSource = music;
+        Menu<MenuWhatsNew>("s");
+        Menu<MenuWebPopup>("s");
+        Menu<MenuWebBranding>("");
+        Menu<MenuDynamicAd>("s");
+        Menu<MenuFreeGemsInfoPanel>("s");
+        Menu<BarbarianInfoPanel>("s");
+        Menu<MenuComingSoon>("s");
+        Menu<MenuGetJar>("s");
+        Menu<MenuEasterBunny>("s");
+        Days(Menu<MenuXmas12Days>("s"), 12);
+        Days(Menu<MenuCupid>("s"), 7);
+        var box = Menu<MenuMysteryBox>("cs");
+        box.rewardObject = new GameObject[8];
+        box.characterTokenObjects = new GameObject[4];
+        box.mysteryAudio = box.gameObject.AddComponent<AudioSource>();
+
+        var football = Promo("Football", MenuDayPromo.CharacterPromo.Footballer);
+        var india = Promo("India", MenuDayPromo.CharacterPromo.India);
+        main.indiaDaysData = india.dayPromoData;
+
+        var costume = Menu<MenuCostume>("c");
+        costume.footballMenu = football;
+        costume.dayPromoData = football.dayPromoData;
+        costume.indiaMenu = india;
+        costume.dayPromoIndiaData = india.dayPromoData;
+        costume.SelectionDots.Add(null);
+        costume.Characters = new GranRunCharacters();
+        foreach (Names n in Enum.GetValues(typeof(Names)))
+            typeof(GranRunCharacters).GetField(n.ToString()).SetValue(costume.Characters, new GranRunCharacters.CharacterData
+                { characterName = n, characterPrefabName = n.ToString(), Name = Regex.Replace(n.ToString(), "\\B([A-Z])", " $1") });
+
+        var manager = Add<NMenuManager>("MenuManager");
+        manager.MissionTabs = new NMenuManager.MissionTabObject[3];
+        manager.m_FootballMenu = football;
+        manager.m_IndiaMenu = india;
+    }
+}

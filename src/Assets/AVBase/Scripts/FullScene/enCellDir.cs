@@ -1,0 +1,8 @@
+public enum enCellDir
+{
+    None,
+    North,
+    East,
+    South,
+    West
+}

@@ -1,0 +1,7 @@
+public enum enCellTheme
+{
+    NewYork,
+    Rome,
+    Hollywood,
+    IndiaPack
+}

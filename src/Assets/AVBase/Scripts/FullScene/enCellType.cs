@@ -1,0 +1,15 @@
+public enum enCellType
+{
+    Run,
+    ChavBash,
+    JumpGap,
+    JumpObstacle,
+    DuckJump,
+    DuckObstacle,
+    NonJump,
+    LedgeLeft,
+    LedgeRight,
+    Corner,
+    CornerLeft,
+    CornerRight
+}

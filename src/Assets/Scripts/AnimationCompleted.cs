@@ -1,0 +1,1 @@
+public delegate void AnimationCompleted(object sender, System.EventArgs e);

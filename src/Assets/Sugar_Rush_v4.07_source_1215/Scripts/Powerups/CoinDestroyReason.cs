@@ -1,0 +1,5 @@
+public enum CoinDestroyReason
+{
+	PLAYER_PICKUP,
+	RECYCLING_TILE
+}

@@ -1,0 +1,12 @@
+public enum PowerUpType
+{
+	SlowTime,
+	Sprint,
+	Invincibility,
+	Magnet,
+	CoinMultiplier,
+	TripleValue,
+	DailyTaskLetter,
+	MysteryBoxToken,
+	CollectablesCharacter
+}

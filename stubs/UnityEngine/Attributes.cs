@@ -1,0 +1,21 @@
+// Stand-in for Unity's script attributes (UnityEngine), written from their callers in src/.
+using System;
+
+namespace UnityEngine
+{
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1, m_Type2;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ExecuteInEditMode : Attribute { }
+}

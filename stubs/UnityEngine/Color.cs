@@ -1,0 +1,18 @@
+// Stand-in for Unity's Color (UnityEngine), written from its callers in src/.
+namespace UnityEngine
+{
+	public struct Color
+	{
+		public float r, g, b, a;
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
+		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
+		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
+		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
+		public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
+		public static Color Lerp(Color x, Color y, float t)
+		{
+			t = Mathf.Clamp01(t);
+			return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
+		}
+	}
+}

@@ -1,0 +1,126 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[Collection("engine")]
+public class MenuRulesTests : IDisposable
+{
+    readonly string m_Prefs = Path.Combine(Path.GetTempPath(), "granrun-menus-" + Guid.NewGuid() + ".txt");
+    readonly Commands m_Commands = new Commands();
+
+    public MenuRulesTests()
+    {
+        Engine.Reset();
+        Engine.SetPrefsFile(m_Prefs);
+        Scene.Load();
+        Run("wait 1");
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        File.Delete(m_Prefs);
+    }
+
+    void Run(string command)
+    {
+        Assert.Equal("", m_Commands.Run(command));
+    }
+
+    static IMenu Top => NMenuManager.Manager.MenuStack.Peek();
+
+    static T Menu<T>() where T : IMenu => (T)UnityEngine.Object.FindObjectOfType(typeof(T));
+
+    void OpenStore(int coins)
+    {
+        PlayerData.Coins = coins;
+        Run("tap StoreButton");
+        Run("wait 1");
+        Assert.IsType<MenuStore>(Top);
+    }
+
+    [Fact]
+    public void BuyingAnUpgradeWithEnoughCoinsSpendsThePrice()
+    {
+        int price = PlayerData.TimeSlowPrices[0];
+        OpenStore(price + 50);
+
+        Run("tap SlowTimeProduct.ParentObject");
+
+        Assert.Equal(1, PlayerData.TimeSlow);
+        Assert.Equal(50, PlayerData.Coins);
+    }
+
+    [Fact]
+    public void BuyingAnUpgradeWithTooFewCoinsChangesNothing()
+    {
+        int price = PlayerData.TimeSlowPrices[0];
+        OpenStore(price - 1);
+
+        Run("tap SlowTimeProduct.ParentObject");
+
+        Assert.Equal(0, PlayerData.TimeSlow);
+        Assert.Equal(price - 1, PlayerData.Coins);
+    }
+
+    [Fact]
+    public void OpeningAMenuPushesItAndBackPopsIt()
+    {
+        MenuMain main = Menu<MenuMain>();
+        MenuOptions options = Menu<MenuOptions>();
+        Assert.Same(main, Top);
+
+        Run("tap OptionsButton");
+        Run("wait 1");
+
+        Assert.Same(options, Top);
+        Assert.Equal(2, NMenuManager.Manager.MenuStack.Count);
+        Assert.True(options.IsPanelShowing());
+        Assert.False(main.IsPanelShowing());
+
+        Run("key Escape");
+        Run("wait 1");
+
+        Assert.Same(main, Top);
+        Assert.Single(NMenuManager.Manager.MenuStack);
+        Assert.True(main.IsPanelShowing());
+        Assert.False(options.IsPanelShowing());
+    }
+
+    [Fact]
+    public void PoppingTheLastMenuQuits()
+    {
+        Run("key Escape");
+        Assert.False(Engine.QuitRequested);
+
+        Run("answer yes");
+        Run("wait 1");
+
+        Assert.Empty(NMenuManager.Manager.MenuStack);
+        Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void PausePausesTheRunAndResumeCountsDownBackToPlaying()
+    {
+        Run("tap ScreenButton");
+        Run("wait 1");
+        Assert.IsType<MenuPlay>(Top);
+        Assert.Equal(GameState.Playing, GameData.GameState);
+
+        Run("tap PauseButton");
+
+        Assert.IsType<MenuPause>(Top);
+        Assert.Equal(GameState.Pause, GameData.GameState);
+        Assert.True(GameData.IsPaused);
+
+        Run("key Escape");
+
+        Assert.IsType<MenuPlay>(Top);
+        Assert.False(GameData.IsPaused);
+        Assert.Equal(GameState.Pause, GameData.GameState);
+        Run("wait 3.5");
+        Assert.Equal(GameState.Playing, GameData.GameState);
+    }
+}

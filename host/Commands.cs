@@ -70,13 +70,19 @@ public class Commands
             .Select(x => x.c).FirstOrDefault();
     }
 
+    static string Path(Transform t, IMenu menu) => t.parent == null || t.parent == menu?.transform ? t.name : Path(t.parent, menu) + "/" + t.name;
+
     static string Show()
     {
         var top = Top;
+        if (top == null) return "menu: none";
         var text = new StringBuilder("menu: " + top + "\n");
         foreach (UILabel label in Object.FindObjectsOfType(typeof(UILabel)))
-            if (Owner(label.transform) == top)
-                text.Append(label.name + ": " + (label.text ?? "").Replace("\n", " ") + "\n");
+        {
+            var owner = Owner(label.transform);
+            if (!string.IsNullOrEmpty(label.text) && (owner == top || owner == null && top.RequiresMissionPanel && label.name.StartsWith("MissionTabs")))
+                text.Append(Path(label.transform, top) + ": " + label.text.Replace("\n", " ") + "\n");
+        }
         var manager = NMenuManager.Manager;
         return text.Append("coins: " + manager.CurrentCoinsLabel.text + "  gems: " + manager.CurrentGemsLabel2.text).ToString();
     }

@@ -24,3 +24,4 @@ while (!commands.Done && !Engine.QuitRequested && (line = Console.ReadLine()) !=
         Console.WriteLine(e);
     }
 }
+if (Engine.QuitRequested) Console.WriteLine("Application.Quit");

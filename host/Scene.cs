@@ -20,6 +20,7 @@ public static class Scene
     static T Menu<T>(string flags, string name = null) where T : IMenu
     {
         var m = Add<T>(name);
+        m.Panel = Add<UIPanel>("Panel", m.gameObject).gameObject;
         m.RequiresCoinsShown = flags.Contains('c');
         m.RequiresShadowBackground = flags.Contains('s');
         m.RequiresMissionPanel = flags.Contains('m');
@@ -46,7 +47,9 @@ public static class Scene
 
     static void Build()
     {
-        // the managers first: their Awake sets the statics the menus use
+        // the menu manager first, so that its Update (Escape, P) runs before MenuPlay's (P)
+        var manager = Add<NMenuManager>("MenuManager");
+        manager.MissionTabs = new NMenuManager.MissionTabObject[3];
         Add<InputManager>();
         Add<DailyTaskManager>();
         Add<AudioManager>();
@@ -70,7 +73,7 @@ public static class Scene
         var main = Menu<MenuMain>("c");
         Menu<MenuMissions>("cm");
         Menu<MenuPlay>("");
-        Menu<MenuDeath>("c", "DeathMenu");
+        Menu<MenuDeath>("c", "DeathMenu").costumeObjects = new GameObject[4];
         Menu<MenuPause>("s");
         Menu<MenuResurrection>("s");
         Menu<MenuStore>("c");
@@ -79,7 +82,9 @@ public static class Scene
         Menu<MenuDailyTask>("c");
         Menu<MenuAchievements>("");
         Menu<MenuCollectables>("s");
-        Menu<MenuPromotion>("cs");
+        var promotion = Menu<MenuPromotion>("cs");
+        promotion.isSpecialEnabled = true;
+        promotion.costumeID = (int)Names.CaptainCuddles;
         Menu<MenuMysteryPrize>("s");
         Menu<MenuOfferWall>("c").musicSource = music;
         Menu<MenuWhatsNew>("s");
@@ -90,7 +95,7 @@ public static class Scene
         Menu<BarbarianInfoPanel>("s");
         Menu<MenuComingSoon>("s");
         Menu<MenuGetJar>("s");
-        Menu<MenuEasterBunny>("s");
+        Menu<MenuEasterBunny>("s").DayStamps = new GameObject[7];
         Days(Menu<MenuXmas12Days>("s"), 12);
         Days(Menu<MenuCupid>("s"), 7);
         var box = Menu<MenuMysteryBox>("cs");
@@ -103,19 +108,14 @@ public static class Scene
         main.indiaDaysData = india.dayPromoData;
 
         var costume = Menu<MenuCostume>("c");
-        costume.footballMenu = football;
+        manager.m_FootballMenu = costume.footballMenu = football;
+        manager.m_IndiaMenu = costume.indiaMenu = india;
         costume.dayPromoData = football.dayPromoData;
-        costume.indiaMenu = india;
         costume.dayPromoIndiaData = india.dayPromoData;
         costume.SelectionDots.Add(null);
         costume.Characters = new GranRunCharacters();
         foreach (Names n in Enum.GetValues(typeof(Names)))
             typeof(GranRunCharacters).GetField(n.ToString()).SetValue(costume.Characters, new GranRunCharacters.CharacterData
                 { characterName = n, characterPrefabName = n.ToString(), Name = Regex.Replace(n.ToString(), "\\B([A-Z])", " $1") });
-
-        var manager = Add<NMenuManager>("MenuManager");
-        manager.MissionTabs = new NMenuManager.MissionTabObject[3];
-        manager.m_FootballMenu = football;
-        manager.m_IndiaMenu = india;
     }
 }

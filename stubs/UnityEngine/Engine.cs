@@ -95,8 +95,7 @@ namespace UnityEngine
 		{
 			if (require)
 				foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-					foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-						if (t != null && go.m_components.Find(c => t.IsInstanceOfType(c)) == null) Create(go, t);
+					if (go.m_components.Find(c => r.m_Type0.IsInstanceOfType(c)) == null) Create(go, r.m_Type0);
 			GameObject prev = Component.s_owner;
 			Component.s_owner = go;
 			Component made;

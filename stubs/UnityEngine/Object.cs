@@ -25,7 +25,13 @@ namespace UnityEngine
 			foreach (Object o in Engine.Live(type)) return o;
 			return null;
 		}
-		public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Engine.Live(type)).ToArray(); }
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			List<Object> found = new List<Object>(Engine.Live(type));
+			Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(typed);
+			return typed;
+		}
 
 		public static bool operator ==(Object a, Object b)
 		{

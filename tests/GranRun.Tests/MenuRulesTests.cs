@@ -106,10 +106,14 @@ public class MenuRulesTests : IDisposable
     {
         Run("tap ScreenButton");
         Run("wait 1");
+        for (int i = 0; i < 100 && (GameData.IsCutscenePlaying || GameData.IsCameraInCutscene); i++)
+        {
+            Run("wait 0.1");
+        }
         Assert.IsType<MenuPlay>(Top);
         Assert.Equal(GameState.Playing, GameData.GameState);
 
-        Run("tap PauseButton");
+        Run("key Escape");
 
         Assert.IsType<MenuPause>(Top);
         Assert.Equal(GameState.Pause, GameData.GameState);
@@ -120,7 +124,7 @@ public class MenuRulesTests : IDisposable
         Assert.IsType<MenuPlay>(Top);
         Assert.False(GameData.IsPaused);
         Assert.Equal(GameState.Pause, GameData.GameState);
-        Run("wait 3.5");
+        Run("wait 3.1");
         Assert.Equal(GameState.Playing, GameData.GameState);
     }
 }

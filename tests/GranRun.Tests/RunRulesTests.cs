@@ -14,7 +14,11 @@ public class RunRulesTests : IDisposable
         Engine.SetPrefsFile(m_Prefs);
     }
 
-    public void Dispose() { File.Delete(m_Prefs); }
+    public void Dispose()
+    {
+        Engine.Reset();
+        File.Delete(m_Prefs);
+    }
 
     static MissionSet SetHolding(string missionName)
     {
@@ -60,6 +64,29 @@ public class RunRulesTests : IDisposable
         GameData.AddScoreToRun(600000);
         GameData.AddScoreToRun(300000);
         Assert.Equal(0, oneRun.MissionA.Progress);
+    }
+
+    [Fact]
+    public void ARunReportsItsDistanceAndJumpsAndSurvivesAMarathon()
+    {
+        Scene.Load();
+        var commands = new Commands();
+        commands.Run("wait 1");
+        Assert.Equal("", commands.Run("tap ScreenButton"));
+        commands.Run("wait 6");
+
+        MissionSet first = Mission.MissionSets[0]; // run 2,000 m
+        Assert.True(GameData.DistanceThisRun > 0);
+        Assert.Equal(GameData.DistanceThisRun, first.MissionB.Progress);
+
+        MissionSet jumps = SetHolding("Mission 6"); // jump 20 times
+        commands.Run("key UpArrow");
+        Assert.Equal(1, jumps.MissionC.Progress);
+
+        GameData.DistanceThisRun = 42195; // past the marathon, with no coins: achievement 5 is checked after the distance ones
+        GameData.CoinsCollectedOnRun = 0;
+        commands.Run("wait 0.1");
+        Assert.Equal(1, AchievementData.Achievements[4].Progress);
     }
 
     [Fact]

@@ -117,7 +117,7 @@ public static class GameData
 
 	public static int GetCurrentInGameMultiplier()
 	{
-		return Mathf.Max(1, m_Multiplier) + ScoreCoinMultiplier;
+		return System.Math.Max(1, m_Multiplier) + ScoreCoinMultiplier;
 	}
 
 	public static void AddDistanceToRun(int distance)

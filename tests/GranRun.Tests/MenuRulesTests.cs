@@ -1,36 +1,12 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
-[Collection("engine")]
-public class MenuRulesTests : IDisposable
+public class MenuRulesTests : GameTest
 {
-    readonly string m_Prefs = Path.Combine(Path.GetTempPath(), "granrun-menus-" + Guid.NewGuid() + ".txt");
-    readonly Commands m_Commands = new Commands();
-
     public MenuRulesTests()
     {
-        Engine.Reset();
-        Engine.SetPrefsFile(m_Prefs);
-        Scene.Load();
-        Run("wait 1");
+        Start();
     }
-
-    public void Dispose()
-    {
-        Engine.Reset();
-        File.Delete(m_Prefs);
-    }
-
-    void Run(string command)
-    {
-        Assert.Equal("", m_Commands.Run(command));
-    }
-
-    static IMenu Top => NMenuManager.Manager.MenuStack.Peek();
-
-    static T Menu<T>() where T : IMenu => (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 
     void OpenStore(int coins)
     {

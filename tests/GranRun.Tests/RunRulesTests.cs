@@ -1,25 +1,9 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
-[Collection("engine")]
-public class RunRulesTests : IDisposable
+public class RunRulesTests : GameTest
 {
-    readonly string m_Prefs = Path.Combine(Path.GetTempPath(), "granrun-" + Guid.NewGuid() + ".txt");
-
-    public RunRulesTests()
-    {
-        Engine.Reset();
-        Engine.SetPrefsFile(m_Prefs);
-    }
-
-    public void Dispose()
-    {
-        Engine.Reset();
-        File.Delete(m_Prefs);
-    }
-
     static MissionSet SetHolding(string missionName)
     {
         int i = Array.FindIndex(Mission.MissionSets, s => s.MissionA.Name == missionName || s.MissionB.Name == missionName || s.MissionC.Name == missionName);
@@ -69,23 +53,21 @@ public class RunRulesTests : IDisposable
     [Fact]
     public void ARunReportsItsDistanceAndJumpsAndSurvivesAMarathon()
     {
-        Scene.Load();
-        var commands = new Commands();
-        commands.Run("wait 1");
-        Assert.Equal("", commands.Run("tap ScreenButton"));
-        commands.Run("wait 6");
+        Start();
+        Run("tap ScreenButton");
+        Run("wait 6");
 
         MissionSet first = Mission.MissionSets[0]; // run 2,000 m
         Assert.True(GameData.DistanceThisRun > 0);
         Assert.Equal(GameData.DistanceThisRun, first.MissionB.Progress);
 
         MissionSet jumps = SetHolding("Mission 6"); // jump 20 times
-        commands.Run("key UpArrow");
+        Run("key UpArrow");
         Assert.Equal(1, jumps.MissionC.Progress);
 
         GameData.DistanceThisRun = 42195; // past the marathon, with no coins: achievement 5 is checked after the distance ones
         GameData.CoinsCollectedOnRun = 0;
-        commands.Run("wait 0.1");
+        Run("wait 0.1");
         Assert.Equal(1, AchievementData.Achievements[4].Progress);
     }
 

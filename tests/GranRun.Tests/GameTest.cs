@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,7 +17,15 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         Engine.SetPrefsFile(m_Prefs);
         UnityEngine.Random.seed = 1;
+        foreach (var (f, v) in s_Statics) f.SetValue(null, v is System.Collections.IList && !(v is Array) ? Activator.CreateInstance(f.FieldType) : v);
+        foreach (var f in typeof(AVInAppUnity).GetFields())
+            if (f.GetValue(null) is AVInAppID product) product.OnBought = null;
     }
+
+    // The run's statics as the game starts with them, and no purchase handlers: a test's scene would leave its own behind for the next.
+    static readonly (FieldInfo, object)[] s_Statics = typeof(GameData).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+        .Concat(typeof(PlayerData).GetFields(BindingFlags.Static | BindingFlags.NonPublic)).Where(f => !f.IsLiteral && !f.IsInitOnly)
+        .Select(f => (f, f.GetValue(null))).ToArray();
 
     public void Dispose()
     {

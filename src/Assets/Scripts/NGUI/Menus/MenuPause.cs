@@ -34,6 +34,7 @@ public class MenuPause : IMenu
 		NMenuManager.Manager.PopMenu(false);
 		NMenuManager.Manager.PopMenu();
 		GameData.IsPaused = false;
+		((GamePlayer)FindObjectOfType(typeof(GamePlayer))).KillPlayer(true);
 		NMenuManager.Manager.EndGame();
 	}
 

@@ -1,26 +1,5 @@
-using System;
-using UnityEngine;
-
-public class BarbarianInfoPanel : IMenu
+public class BarbarianInfoPanel : MenuInfoPanel
 {
-    public ButtonEventHandler CloseButton;
-
-    private void Start()
-    {
-        CloseButton.onTouchUpInside += CloseButtonOnClick;
-    }
-
-    private void CloseButtonOnClick(object sender, EventArgs e)
-    {
-        AudioManager.PlayMenuBack();
-        NMenuManager.Manager.PopMenu();
-    }
-
-    public override void OnBackButtonPressed()
-    {
-        CloseButtonOnClick(null, null);
-    }
-
     public override string ToString()
     {
         return "Barbarian Info";

@@ -1,17 +1,10 @@
-using System;
 using UnityEngine;
 
-public class MenuDynamicAd : IMenu
+public class MenuDynamicAd : MenuInfoPanel
 {
-    public ButtonEventHandler CloseAdButton;
     public UITexture AdTexture;
 
     private AVHouseAd m_Advert;
-
-    private void Start()
-    {
-        CloseAdButton.onTouchUpInside += CloseButtonOnClick;
-    }
 
     public void SetAd(AVHouseAd advert)
     {
@@ -23,17 +16,6 @@ public class MenuDynamicAd : IMenu
         base.Show();
 
         AdTexture.material.mainTexture = m_Advert.image;
-    }
-
-    private void CloseButtonOnClick(object sender, EventArgs e)
-    {
-        AudioManager.PlayMenuBack();
-        NMenuManager.Manager.PopMenu();
-    }
-
-    public override void OnBackButtonPressed()
-    {
-        CloseButtonOnClick(null, null);
     }
 
     public override string ToString()

@@ -1,16 +1,9 @@
 using UnityEngine;
 using System;
 
-public class MenuAchievements : IMenu
+public class MenuAchievements : MenuInfoPanel
 {
-	public ButtonEventHandler BackButton;
-	
 	public UILabel AchievementsListLabel;
-	
-	void Start()
-	{
-		BackButton.onTouchUpInside += BackButtonOnClick;
-	}
 	
 	public override void Show()
 	{
@@ -22,17 +15,6 @@ public class MenuAchievements : IMenu
 			list += a.Title + ": " + a.Description + " " + Mathf.Min(a.Progress, a.Goal).ToString("N0") + " / " + a.Goal.ToString("N0") + Environment.NewLine;
 		}
 		AchievementsListLabel.text = list;
-	}
-	
-	private void BackButtonOnClick(System.Object sender, System.EventArgs e)
-	{
-		AudioManager.PlayMenuBack();
-		NMenuManager.Manager.PopMenu();
-	}
-	
-	public override void OnBackButtonPressed()
-	{
-		BackButtonOnClick(null, null);
 	}
 	
 	public override string ToString()

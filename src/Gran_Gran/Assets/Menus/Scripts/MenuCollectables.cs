@@ -1,20 +1,12 @@
 using UnityEngine;
-using System;
 
-public class MenuCollectables : IMenu
+public class MenuCollectables : MenuInfoPanel
 {
 	public static bool isCollectablesActive = false;
 	
 	public int collectablesAmount = 25;
 	
-	public ButtonEventHandler BackButton;
-	
 	public UILabel AmountLabel;
-	
-	void Start()
-	{
-		BackButton.onTouchUpInside += BackButtonOnClick;
-	}
 	
 	public override void Show()
 	{
@@ -42,17 +34,6 @@ public class MenuCollectables : IMenu
 	public bool HasUnlocked()
 	{
 		return GetCollectablesFound() >= collectablesAmount;
-	}
-	
-	private void BackButtonOnClick(System.Object sender, System.EventArgs e)
-	{
-		AudioManager.PlayMenuBack();
-		NMenuManager.Manager.PopMenu();
-	}
-	
-	public override void OnBackButtonPressed()
-	{
-		BackButtonOnClick(null, null);
 	}
 	
 	public override string ToString()

@@ -1,0 +1,223 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ShopJobsTests : GameTest, IDisposable
+{
+    // A finished word is kept in a static: the next test's run would spawn no letters.
+    void IDisposable.Dispose()
+    {
+        DailyTaskManager.SpawningLetters = true;
+        Dispose();
+    }
+
+    string Show() => m_Commands.Run("show");
+
+    void Tap(string button, float wait = 1)
+    {
+        Run("tap " + button);
+        Run("wait " + wait);
+    }
+
+    // What the game logs (dialogs, billing, analytics) while the command runs.
+    string Logged(string command)
+    {
+        var log = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(log);
+        try { Run(command); } finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
+    // Steers the runner past the next cell's obstacle: the keys a player presses.
+    stCell m_Handled;
+    void Steer()
+    {
+        stCell c = GameData.PlayerCurrentCell;
+        if (c == null) return;
+        if (c.CellType == enCellType.LedgeLeft) Engine.HoldKey(KeyCode.Z);
+        if (c.CellType == enCellType.LedgeRight) Engine.HoldKey(KeyCode.X);
+        if (c == m_Handled || GameData.PlayerTimer < 0.25f) return;
+        m_Handled = c;
+        if (c.IsCorner()) Engine.HoldKey((c.GetNeighbour().CellDirection, c.CellDirection) is (enCellDir.North, enCellDir.West) or (enCellDir.West, enCellDir.South) or (enCellDir.South, enCellDir.East) or (enCellDir.East, enCellDir.North) ? KeyCode.LeftArrow : KeyCode.RightArrow);
+        else if (c.CellType is enCellType.JumpGap or enCellType.JumpObstacle) Engine.HoldKey(KeyCode.UpArrow);
+        else if (c.CellType is enCellType.DuckObstacle or enCellType.DuckJump) Engine.HoldKey(KeyCode.DownArrow);
+        else m_Handled = null;
+    }
+
+    [Fact]
+    public void MissionsShowProgressAndASkipCostsItsPriceOrIsRefused()
+    {
+        PlayerData.Coins = 600;
+        Start();
+        GameData.AddDistanceToRun(120);
+        Tap("MissionsButton");
+        Assert.Contains("MissionTabs[1].Progress: 120 / 2,000", Show());
+
+        Tap("MissionTabs[0].FinishMissionButton");
+
+        string shown = Show();
+        Assert.Contains("MissionTabs[0].FinishMission: MISSION COMPLETE", shown);
+        Assert.Contains("MissionTabs[0].Progress: 500 / 500", shown);
+        Assert.Contains("coins: 100", shown);
+        Assert.Equal(500, PlayerData.GetIntSecure("MMission 1"));
+
+        Tap("MissionTabs[1].FinishMissionButton");
+
+        shown = Show();
+        Assert.Contains("MissionTabs[1].FinishMission: SKIP MISSION", shown);
+        Assert.Contains("MissionTabs[1].Progress: 120 / 2,000", shown);
+        Assert.Equal(100, PlayerData.Coins);
+    }
+
+    [Fact]
+    public void AchievementsScreenListsEachWithItsProgress()
+    {
+        PlayerPrefs.SetInt("0xB16B00B510", 7); // Bad Luck Brian, saved by an earlier session
+        PlayerData.TimeSlow = PlayerData.Sprint = PlayerData.Invincibility = PlayerData.CoinMultiplier = PlayerData.Magnet = PlayerData.TripleValue = 1;
+        Start();
+        Tap("MissionsButton");
+        Tap("AchievementsButton");
+
+        string shown = Show();
+        Assert.IsType<MenuAchievements>(Top);
+        Assert.Contains("Bad Luck Brian: Fail to reach 750m 50 times. 7 / 50", shown);
+        Assert.Contains("Early Upgrades: All level 1 powerups 1 / 1", shown);
+        Assert.Contains("Wonder Gran: All level 5 powerups 0 / 1", shown);
+    }
+
+    [Fact]
+    public void BuyingACostumeEquipsItForTheNextRun()
+    {
+        PlayerData.Coins = 6000;
+        Start();
+        Tap("MoreCoinsButton");
+        Run("key RightArrow");
+        Run("wait 0.5");
+        Assert.Contains("NameLabel: Gingerbreadman\nButtonLabel: BUY\nCoinLabel: 5,000", Show());
+
+        Tap("BuyButtonHandler", 0.5f);
+
+        Assert.Contains("ButtonLabel: EQUIPPED", Show());
+        Assert.Equal(1000, PlayerData.Coins);
+        Assert.Equal((int)GranRunCharacters.CharacterNames.Gingerbreadman, PlayerData.SkinSelected);
+
+        Run("key LeftArrow");
+        Run("wait 0.5");
+        Assert.Contains("NameLabel: Gran Original\nButtonLabel: EQUIP", Show());
+        Tap("BuyButtonHandler", 0.5f);
+        Assert.Equal(0, PlayerData.SkinSelected);
+        Run("key RightArrow");
+        Run("wait 0.5");
+        Tap("BuyButtonHandler", 0.5f);
+        Assert.Equal(1000, PlayerData.Coins);
+
+        Tap("BackButtonHandler");
+        Tap("ScreenButton");
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>(), g => g.name == "Gingerbreadman(Clone)" && g.transform.parent == null);
+    }
+
+    [Fact]
+    public void TenMysteryBoxesGiveTheirPrizesAndTokensUnlockACostume()
+    {
+        PlayerData.Coins = 7000;
+        PlayerData.SetCharacterTokenUnlocked("CharacterToken1", 20); // 5 more Zappers unlock the Alien
+        Start();
+        Tap("StoreButton");
+        Tap("MysteryBoxProductMore.ParentObject");
+        Assert.IsType<MenuMysteryBox>(Top);
+        Assert.Equal(0, PlayerData.Coins);
+
+        Tap("tokenButton", 7);
+        var prizes = new[] { Show() }.ToList();
+        for (int i = 1; i < 10; i++)
+        {
+            Tap("closeScreen", 2.1f);
+            prizes.Add(Show());
+        }
+        Tap("closeScreen");
+
+        string[] first = { "1000x Coins", "5x Zappers", "2x Resurrections", "1x Gem", "1x Double Jump", "1x Boost" };
+        for (int i = 0; i < first.Length; i++) Assert.Contains("rewardLabel: " + first[i] + "\n", prizes[i]);
+        Assert.Contains("collectableLabel: Alien Unlocked!", prizes[1]);
+        Assert.Equal((int)GranRunCharacters.CharacterNames.Alien, PlayerData.SkinSelected);
+        Assert.False(Menu<MenuCostume>().Characters.IsCharacterLocked(GranRunCharacters.CharacterNames.Alien));
+        Assert.True(PlayerData.Coins >= 1000 && PlayerData.Gems >= 1 && PlayerData.Resurrection >= 2 && PlayerData.DoubleJump >= 1 && PlayerData.Boost >= 1);
+        Assert.IsType<MenuStore>(Top);
+        Assert.Equal(first.Length, PlayerPrefs.GetInt("CurrentMysteryBox")); // the scripted prizes come once; the rest are drawn
+    }
+
+    [Fact]
+    public void CollectingTheLastLetterInARunPaysTheDailyReward()
+    {
+        PlayerPrefs.SetInt("FinishedTutorial", 1);
+        PlayerPrefs.SetString("CurrentWord", "gran");
+        PlayerPrefs.SetInt("NumLetters", 3);
+        DailyTaskManager.SpawningLetters = true;
+        Start();
+        Tap("ScreenButton");
+
+        for (int i = 0; i < 30 * 300 && DailyTaskManager.SpawningLetters && GameData.GameState != GameState.Death; i++)
+        {
+            Steer();
+            Engine.Step(1 / 30f);
+        }
+
+        Assert.False(DailyTaskManager.SpawningLetters);
+        Assert.Equal(500, PlayerData.Coins);
+        Assert.Equal(1, PlayerPrefs.GetInt("CurrentDay"));
+        Run("wait 1");
+        Assert.Contains("AchievementSubTitleLabel: 500 coin reward!", Show());
+
+        Run("key Escape");
+        Tap("HomeButton");
+        Tap("DailyTaskButton");
+        string shown = Show();
+        Assert.Contains("ReturnTomorrowAmountLabel: 1,000", shown);
+        Assert.DoesNotContain("LettersLabel", shown);
+    }
+
+    [Fact]
+    public void OptionsAreKeptAcrossARestart()
+    {
+        Start();
+        Tap("OptionsButton");
+        Run("slide SensitivitySlider 0.2");
+        Run("slide SoundSlider 0.3");
+        Run("slide MusicSlider 0.4");
+        Tap("BackButton");
+        Assert.IsType<MenuMain>(Top);
+
+        Engine.Reset();
+        Engine.SetPrefsFile(m_Prefs);
+        Start();
+        Tap("OptionsButton");
+
+        MenuOptions options = Menu<MenuOptions>();
+        Assert.Equal(0.2f, options.SensitivitySlider.sliderValue);
+        Assert.Equal(0.3f, options.SoundSlider.sliderValue);
+        Assert.Equal(0.4f, options.MusicSlider.sliderValue);
+        Assert.Equal(0.3f, GameData.OptionSoundVolume);
+        Assert.Equal(0.4f, Camera.main.audio.volume);
+    }
+
+    [Fact]
+    public void AMoreCoinsPurchaseIsRefusedUnpaidAndGrantsOnlyOnceApproved()
+    {
+        Start();
+        Tap("CoinPressHandler");
+        Assert.IsType<MenuMoreCoins>(Top);
+
+        string said = Logged("tap GoldPack3Button.ButtonHandler");
+
+        Assert.Contains("GoldPurchase failed", said);
+        Assert.Equal(0, PlayerData.Coins);
+
+        AVInAppUnity.Instance.ApprovePurchase(AVInAppUnity.GoldPurchase);
+
+        Assert.Equal(300000, PlayerData.Coins);
+        Assert.Contains("coins: 300,000", Show());
+    }
+}

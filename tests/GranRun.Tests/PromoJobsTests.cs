@@ -5,17 +5,6 @@ using Xunit;
 
 public class PromoJobsTests : GameTest
 {
-    string Show() => m_Commands.Run("show");
-
-    static string Printed(Action action)
-    {
-        var old = Console.Out;
-        var text = new StringWriter();
-        Console.SetOut(text);
-        try { action(); } finally { Console.SetOut(old); }
-        return text.ToString();
-    }
-
     static void SaveDays(string countKey, string stampKey, int days)
     {
         PlayerData.SetIntSecure(countKey, days);

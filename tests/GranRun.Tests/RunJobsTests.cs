@@ -4,10 +4,6 @@ using Xunit;
 
 public class RunJobsTests : GameTest
 {
-    stCell m_Acted;
-    int m_SinceActed;
-    bool m_DoubleJumpGaps;
-
     static MenuPlay Hud => Menu<MenuPlay>();
 
     static void SkipTutorial() => PlayerPrefs.SetInt("FinishedTutorial", 1);
@@ -25,39 +21,6 @@ public class RunJobsTests : GameTest
         Run("tap ScreenButton");
         Run("wait 0.5");
         Assert.IsType<MenuPlay>(Top);
-    }
-
-    static bool IsLeft(enCellDir from, enCellDir to) => (from, to) is (enCellDir.North, enCellDir.West) or (enCellDir.West, enCellDir.South) or (enCellDir.South, enCellDir.East) or (enCellDir.East, enCellDir.North);
-
-    // A player's hands: the key each cell asks for, pressed a quarter of the way in.
-    void Dodge()
-    {
-        stCell c = GameData.PlayerCurrentCell;
-        Engine.SetAxis("LeanRight", c.CellType == enCellType.LedgeRight ? 1 : 0);
-        if (c.CellType == enCellType.LedgeLeft) Engine.HoldKey(KeyCode.Z);
-        if (c == m_Acted)
-        {
-            if (++m_SinceActed == 4 && m_DoubleJumpGaps && c.CellType == enCellType.JumpGap) Engine.HoldKey(KeyCode.UpArrow);
-            return;
-        }
-        if (GameData.PlayerTimer < 0.25f) return;
-        m_Acted = c;
-        m_SinceActed = 0;
-        if (c.IsCorner()) Engine.HoldKey(IsLeft(c.GetNeighbour().CellDirection, c.CellDirection) ? KeyCode.LeftArrow : KeyCode.RightArrow);
-        else if (c.CellType is enCellType.JumpGap or enCellType.JumpObstacle || c.PowerUp != null && c.CellType is enCellType.Run or enCellType.DuckJump) Engine.HoldKey(KeyCode.UpArrow);
-        else if (c.CellType is enCellType.DuckObstacle or enCellType.DuckJump) Engine.HoldKey(KeyCode.DownArrow);
-    }
-
-    // Frames until the condition holds or the run ends; false if neither came within the time.
-    bool Play(Func<bool> until, float seconds, bool dodge = true)
-    {
-        for (int i = 0; i < seconds * 30; i++)
-        {
-            if (until() || GameData.GameState == GameState.Death) return until();
-            if (dodge && GameData.PlayerCurrentCell != null) Dodge();
-            Engine.Step(1 / 30f);
-        }
-        return until();
     }
 
     bool Dies(float seconds) => Play(() => GameData.GameState == GameState.Death, seconds, false);

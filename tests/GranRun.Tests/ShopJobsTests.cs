@@ -13,38 +13,10 @@ public class ShopJobsTests : GameTest, IDisposable
         Dispose();
     }
 
-    string Show() => m_Commands.Run("show");
-
     void Tap(string button, float wait = 1)
     {
         Run("tap " + button);
         Run("wait " + wait);
-    }
-
-    // What the game logs (dialogs, billing, analytics) while the command runs.
-    string Logged(string command)
-    {
-        var log = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(log);
-        try { Run(command); } finally { Console.SetOut(console); }
-        return log.ToString();
-    }
-
-    // Steers the runner past the next cell's obstacle: the keys a player presses.
-    stCell m_Handled;
-    void Steer()
-    {
-        stCell c = GameData.PlayerCurrentCell;
-        if (c == null) return;
-        if (c.CellType == enCellType.LedgeLeft) Engine.HoldKey(KeyCode.Z);
-        if (c.CellType == enCellType.LedgeRight) Engine.HoldKey(KeyCode.X);
-        if (c == m_Handled || GameData.PlayerTimer < 0.25f) return;
-        m_Handled = c;
-        if (c.IsCorner()) Engine.HoldKey((c.GetNeighbour().CellDirection, c.CellDirection) is (enCellDir.North, enCellDir.West) or (enCellDir.West, enCellDir.South) or (enCellDir.South, enCellDir.East) or (enCellDir.East, enCellDir.North) ? KeyCode.LeftArrow : KeyCode.RightArrow);
-        else if (c.CellType is enCellType.JumpGap or enCellType.JumpObstacle) Engine.HoldKey(KeyCode.UpArrow);
-        else if (c.CellType is enCellType.DuckObstacle or enCellType.DuckJump) Engine.HoldKey(KeyCode.DownArrow);
-        else m_Handled = null;
     }
 
     [Fact]
@@ -159,13 +131,7 @@ public class ShopJobsTests : GameTest, IDisposable
         Start();
         Tap("ScreenButton");
 
-        for (int i = 0; i < 30 * 300 && DailyTaskManager.SpawningLetters && GameData.GameState != GameState.Death; i++)
-        {
-            Steer();
-            Engine.Step(1 / 30f);
-        }
-
-        Assert.False(DailyTaskManager.SpawningLetters);
+        Assert.True(Play(() => !DailyTaskManager.SpawningLetters, 300));
         Assert.Equal(500, PlayerData.Coins);
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentDay"));
         Run("wait 1");
@@ -210,7 +176,7 @@ public class ShopJobsTests : GameTest, IDisposable
         Tap("CoinPressHandler");
         Assert.IsType<MenuMoreCoins>(Top);
 
-        string said = Logged("tap GoldPack3Button.ButtonHandler");
+        string said = Printed(() => Run("tap GoldPack3Button.ButtonHandler"));
 
         Assert.Contains("GoldPurchase failed", said);
         Assert.Equal(0, PlayerData.Coins);

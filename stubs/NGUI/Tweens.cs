@@ -8,7 +8,7 @@ public abstract class UITweener : MonoBehaviour
 	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
 
 	public Method method = Method.Linear;
-	public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
+	public AnimationCurve animationCurve = Straight();
 	public float duration = 1f;
 	float mFactor, mDirection = 1f;
 
@@ -29,6 +29,7 @@ public abstract class UITweener : MonoBehaviour
 		OnUpdate(animationCurve != null ? animationCurve.Evaluate(v) : v);
 	}
 
+	static AnimationCurve Straight() { return new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f)); }
 	protected abstract void OnUpdate(float v);
 	protected static float Mix(float a, float b, float v) { return a * (1f - v) + b * v; }
 
@@ -52,7 +53,7 @@ public abstract class UITweener : MonoBehaviour
 		tween.duration = duration;
 		tween.mFactor = 0f;
 		tween.mDirection = 1f;
-		tween.animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
+		tween.animationCurve = Straight();
 		tween.enabled = true;
 		return tween;
 	}

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static float Clamp01(float v) { return v < 0f ? 0f : v > 1f ? 1f : v; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
-		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
 	}
 }

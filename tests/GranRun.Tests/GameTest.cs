@@ -29,6 +29,7 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
+        while (AVMsgBox.IsShowingDialog()) AVMsgBox.Answer(AVMsgBoxResponse.NO);
         Engine.Reset();
         File.Delete(m_Prefs);
     }

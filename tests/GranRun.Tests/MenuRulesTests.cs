@@ -29,15 +29,21 @@ public class MenuRulesTests : GameTest
     }
 
     [Fact]
-    public void BuyingAnUpgradeWithTooFewCoinsChangesNothing()
+    public void BuyingAnUpgradeWithTooFewCoinsChangesNothingAndOffersMoreCoins()
     {
         int price = PlayerData.TimeSlowPrices[0];
         OpenStore(price - 1);
 
-        Run("tap SlowTimeProduct.ParentObject");
+        Assert.Contains("NOT ENOUGH COINS!", Printed(() => Run("tap SlowTimeProduct.ParentObject")));
+        Run("answer no");
 
         Assert.Equal(0, PlayerData.TimeSlow);
         Assert.Equal(price - 1, PlayerData.Coins);
+        Assert.IsType<MenuStore>(Top);
+
+        Run("tap SlowTimeProduct.ParentObject");
+        Run("answer yes");
+        Assert.IsType<MenuMoreCoins>(Top);
     }
 
     [Fact]

@@ -191,16 +191,17 @@ public class PromoJobsTests : GameTest
     }
 
     [Fact]
-    public void PromotionRefusesTooFewCoinsAndLaterClosesIt()
+    public void PromotionRefusesTooFewCoinsAndTheBackKeyClosesIt()
     {
         DieOnANewSave(0);
         int coins = PlayerData.Coins;
 
         Run("tap ButtonBuyCharacter");
+        Run("answer no");
         Assert.True(CuddlesLocked);
         Assert.Equal(coins, PlayerData.Coins);
 
-        Run("tap ButtonLater");
+        Run("key Escape");
         Run("wait 1");
         Assert.IsType<MenuDeath>(Top);
     }

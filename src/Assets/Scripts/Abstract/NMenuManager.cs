@@ -380,6 +380,14 @@ public class NMenuManager : IMenuManager
 
     private void AlertToMoreCoinsScreen()
     {
+        AVMsgBox.Show("NOT ENOUGH COINS!", "You don't have enough coins to afford this. Do you want to get more coins?", AVMsgBoxType.YES_NO,
+            delegate(AVMsgBoxResponse response)
+            {
+                if (response == AVMsgBoxResponse.YES)
+                {
+                    DisplayMoreCoinsMenu();
+                }
+            });
     }
 
     public void SkipMission(Mission missionToSkip)

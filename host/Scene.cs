@@ -16,6 +16,23 @@ public static class Scene
         return go.AddComponent<T>();
     }
 
+    // What the code hides or shows as a group holds its contents: the owner's field `group` is an object under the owner's, each of `contents` an object inside it.
+    static GameObject Group(object owner, string group, string contents, GameObject under = null, string prefix = "")
+    {
+        var parent = Place(owner, group, under ?? ((Component)owner).gameObject, prefix);
+        foreach (var field in contents.Split(' ')) Place(owner, field, parent, prefix);
+        return parent;
+    }
+
+    static GameObject Place(object owner, string field, GameObject under, string prefix = "")
+    {
+        var f = owner.GetType().GetField(field);
+        var go = new GameObject(prefix + field);
+        go.transform.parent = under.transform;
+        f.SetValue(owner, f.FieldType == typeof(GameObject) ? go : f.FieldType == typeof(Transform) ? go.transform : go.AddComponent(f.FieldType));
+        return go;
+    }
+
     // flags: c shows the coins, s the shadow background, m the mission tabs
     static T Menu<T>(string flags, string name = null) where T : IMenu
     {
@@ -50,6 +67,12 @@ public static class Scene
         // the menu manager first, so that its Update (Escape, P) runs before MenuPlay's (P)
         var manager = Add<NMenuManager>("MenuManager");
         manager.MissionTabs = new NMenuManager.MissionTabObject[3];
+        Group(manager, "CurrentCoinsObject", "CurrentCoinsLabel CurrentCoinsIcon");
+        Group(manager, "CoinsGemsPanel2", "CurrentCoinsLabel2 CurrentGemsLabel2 CoinPlusIcon CurrentGemsIcon");
+        var missions = Place(manager, "MissionProgressPanel", manager.gameObject);
+        for (int i = 0; i < 3; i++)
+            Group(manager.MissionTabs[i] = new NMenuManager.MissionTabObject(), "ParentObject",
+                "MissionIcon CoinIcon ProgressBar Description FinishMission MoneyAmount Progress FinishMissionButton", missions, "MissionTabs[" + i + "].");
         Add<InputManager>();
         Add<DailyTaskManager>();
         Add<AudioManager>();
@@ -71,21 +94,24 @@ public static class Scene
         Add<ChavManager>().ChavPrefabs = new GameObject[3];
 
         var main = Menu<MenuMain>("c");
+        Group(main, "IndiaButtonParentObject", "India7DaysButtonHandler IndiaDaysRemainingLabel");
         Menu<MenuMissions>("cm");
-        Menu<MenuPlay>("");
-        Menu<MenuDeath>("c", "DeathMenu").costumeObjects = new GameObject[4];
+        Group(Menu<MenuPlay>(""), "ResurrectionPanelSprite", "ResurrectionPanelBack ResurrectionLabel");
+        var death = Menu<MenuDeath>("c", "DeathMenu");
+        death.costumeObjects = new GameObject[4];
+        Group(death, "StoreItemsAvailableParent", "StoreItemsAvailableLabel");
         Menu<MenuPause>("s");
         Menu<MenuResurrection>("s");
         Menu<MenuStore>("c");
         Menu<MenuMoreCoins>("c");
         Menu<MenuOptions>("s");
-        Menu<MenuDailyTask>("c");
+        Group(Menu<MenuDailyTask>("c"), "ReturnTomorrowParentObject", "ReturnTomorrowRewardSprite ReturnTomorrowAmountLabel ReturnTomorrowIconSprite");
         Menu<MenuAchievements>("");
         Menu<MenuCollectables>("s");
         var promotion = Menu<MenuPromotion>("cs");
         promotion.isSpecialEnabled = true;
         promotion.costumeID = (int)Names.CaptainCuddles;
-        Menu<MenuMysteryPrize>("s");
+        Place(Menu<MenuMysteryPrize>("s"), "openPopup", Place(main, "mysteryMachine", main.gameObject));
         Menu<MenuOfferWall>("c").musicSource = music;
         Menu<MenuWhatsNew>("s");
         Menu<MenuWebPopup>("s");
@@ -108,6 +134,7 @@ public static class Scene
         main.indiaDaysData = india.dayPromoData;
 
         var costume = Menu<MenuCostume>("c");
+        Group(costume, "MoneyParent", "CoinLabel");
         manager.m_FootballMenu = costume.footballMenu = football;
         manager.m_IndiaMenu = costume.indiaMenu = india;
         costume.dayPromoData = football.dayPromoData;

@@ -38,7 +38,7 @@ namespace UnityEngine
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		internal Component AddComponent(Type type) { return Engine.Add(this, type, false); }
+		public Component AddComponent(Type type) { return Engine.Add(this, type, false); }
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		internal Component GetComponent(Type type)

@@ -148,11 +148,13 @@ public class PromoJobsTests : GameTest
     }
 
     [Fact]
-    public void IndiaPromosLastDayUnlocksAndEquipsSlumboy()
+    public void IndiaPromoIsHiddenPastItsDateAndItsLastDayUnlocksAndEquipsSlumboy()
     {
         SaveDays("IndiaDaysCompleted", "IndiaTimeStamp", 6);
         PlayerPrefs.SetString("AnalyticsStartIndia", DateTime.Now.AddDays(-6).ToString());
         Start();
+        Assert.Equal("no button India7DaysButtonHandler", m_Commands.Run("tap India7DaysButtonHandler"));
+        Assert.DoesNotContain("India", Show());
         NMenuManager.Manager.DisplayIndiaMenu();
         Run("wait 5");
 

@@ -68,11 +68,12 @@ public class ShopJobsTests : GameTest, IDisposable
         Tap("MoreCoinsButton");
         Run("key RightArrow");
         Run("wait 0.5");
-        Assert.Contains("NameLabel: Gingerbreadman\nButtonLabel: BUY\nCoinLabel: 5,000", Show());
+        Assert.Contains("MoneyParent/CoinLabel: 5,000\nNameLabel: Gingerbreadman\nButtonLabel: BUY", Show());
 
         Tap("BuyButtonHandler", 0.5f);
 
         Assert.Contains("ButtonLabel: EQUIPPED", Show());
+        Assert.DoesNotContain("CoinLabel", Show());
         Assert.Equal(1000, PlayerData.Coins);
         Assert.Equal((int)GranRunCharacters.CharacterNames.Gingerbreadman, PlayerData.SkinSelected);
 
@@ -89,6 +90,25 @@ public class ShopJobsTests : GameTest, IDisposable
         Tap("BackButtonHandler");
         Tap("ScreenButton");
         Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>(), g => g.name == "Gingerbreadman(Clone)" && g.transform.parent == null);
+    }
+
+    [Fact]
+    public void PrizeWallOpensFromTheMainMenuAndSellsAMysteryBoxOrRefuses()
+    {
+        PlayerData.Coins = 749;
+        Start();
+        Tap("openPopup");
+        Assert.IsType<MenuMysteryPrize>(Top);
+
+        Tap("buyToken");
+        Run("answer no");
+        Assert.IsType<MenuMysteryPrize>(Top);
+        Assert.Equal(749, PlayerData.Coins);
+
+        PlayerData.Coins = 750;
+        Tap("buyToken");
+        Assert.IsType<MenuMysteryBox>(Top);
+        Assert.Equal(0, PlayerData.Coins);
     }
 
     [Fact]

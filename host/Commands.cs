@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -27,8 +28,14 @@ public class Commands
                 button.gameObject.SendMessage("OnClick");
                 return "";
             case "key":
-                Engine.HoldKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
-                Engine.Step(1 / 30f);
+                var key = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                var code = (KeyCode)Enum.Parse(typeof(KeyCode), key[0], true);
+                if (Input.GetKey(code)) Engine.Step(1 / 30f); // a key held by the last command is let go before it goes down again
+                for (int i = key.Length > 1 ? (int)Math.Round(float.Parse(key[1], CultureInfo.InvariantCulture) * 30) : 1; i > 0 && !Engine.QuitRequested; i--)
+                {
+                    Engine.HoldKey(code);
+                    Engine.Step(1 / 30f);
+                }
                 return "";
             case "slide":
                 int space = arg.LastIndexOf(' ');
@@ -81,9 +88,25 @@ public class Commands
         {
             var owner = Owner(label.transform);
             if (!string.IsNullOrEmpty(label.text) && (owner == top || owner == null && top.RequiresMissionPanel && label.name.StartsWith("MissionTabs")))
-                text.Append(Path(label.transform, top) + ": " + label.text.Replace("\n", " ") + "\n");
+                text.Append((owner == top ? Path(label.transform, top) : label.name) + ": " + label.text.Replace("\n", " ") + "\n");
+        }
+        if (top is MenuPlay && GameData.GameState == GameState.Playing && GameData.PlayerCurrentCell is stCell cell)
+        {
+            // the player's cell, then those ahead as GamePlayer moves on to them: the neighbour each cell's direction points at
+            text.Append("track: " + Cell(cell) + GameData.PlayerTimer.ToString(" 0.00", CultureInfo.InvariantCulture));
+            while ((cell = cell.CellDirection switch { enCellDir.North => cell.NeighbourN, enCellDir.East => cell.NeighbourE, enCellDir.South => cell.NeighbourS, _ => cell.NeighbourW }) != null)
+                text.Append(" > " + Cell(cell));
+            text.Append('\n');
         }
         var manager = NMenuManager.Manager;
         return text.Append("coins: " + manager.CurrentCoinsLabel.text + "  gems: " + manager.CurrentGemsLabel2.text).ToString();
+    }
+
+    // A cell as the renderer shows it: its type, a corner's turn (as the renderer picks the corner's model, csGranRun.GetCornerCellRotation), its power-up.
+    static string Cell(stCell c)
+    {
+        var turn = new object[] { c, false };
+        if (c.IsCorner()) typeof(csGranRun).GetMethod("GetCornerCellRotation", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Object.FindObjectOfType(typeof(csGranRun)), turn);
+        return (c.IsCorner() ? "Corner(" + ((bool)turn[1] ? "left" : "right") + ")" : c.CellType.ToString()) + (c.PowerUp != null ? "(" + c.PowerUp.type + ")" : "");
     }
 }

@@ -7,20 +7,22 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<KeyCode> s_pendingKeys = new HashSet<KeyCode>();
 		internal static readonly Dictionary<string, float> s_pendingAxes = new Dictionary<string, float>();
-		static HashSet<KeyCode> s_down = new HashSet<KeyCode>();
+		static HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
 
 		internal static void BeginFrame()
 		{
 			s_down = new HashSet<KeyCode>(s_pendingKeys);
+			s_down.ExceptWith(s_held); // down only on the frame the key goes down
+			s_held = new HashSet<KeyCode>(s_pendingKeys);
 			s_pendingKeys.Clear();
 			foreach (KeyValuePair<string, float> a in s_pendingAxes) s_axes[a.Key] = a.Value;
 			s_pendingAxes.Clear();
 		}
-		internal static void Reset() { s_pendingKeys.Clear(); s_pendingAxes.Clear(); s_down.Clear(); s_axes.Clear(); }
+		internal static void Reset() { s_pendingKeys.Clear(); s_pendingAxes.Clear(); s_held.Clear(); s_down.Clear(); s_axes.Clear(); }
 
 		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return s_down.Contains(key); }
+		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
 		public static float GetAxis(string axisName) { return s_axes.TryGetValue(axisName, out float v) ? v : 0f; }
 
 		public static bool GetMouseButtonDown(int button) { return false; }

@@ -17,11 +17,10 @@ public static class Scene
     }
 
     // What the code hides or shows as a group holds its contents: the owner's field `group` is an object under the owner's, each of `contents` an object inside it.
-    static GameObject Group(object owner, string group, string contents, GameObject under = null, string prefix = "")
+    static void Group(object owner, string group, string contents, GameObject under = null, string prefix = "")
     {
         var parent = Place(owner, group, under ?? ((Component)owner).gameObject, prefix);
         foreach (var field in contents.Split(' ')) Place(owner, field, parent, prefix);
-        return parent;
     }
 
     static GameObject Place(object owner, string field, GameObject under, string prefix = "")

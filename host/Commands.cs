@@ -20,7 +20,7 @@ public class Commands
         switch (words[0])
         {
             case "wait":
-                for (int i = (int)Math.Round(float.Parse(arg, CultureInfo.InvariantCulture) * 30); i > 0 && !Engine.QuitRequested; i--) Engine.Step(1 / 30f);
+                Step(Frames(arg));
                 return "";
             case "tap":
                 var button = Find<ButtonEventHandler>(arg);
@@ -31,11 +31,7 @@ public class Commands
                 var key = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 var code = (KeyCode)Enum.Parse(typeof(KeyCode), key[0], true);
                 if (Input.GetKey(code)) Engine.Step(1 / 30f); // a key held by the last command is let go before it goes down again
-                for (int i = key.Length > 1 ? (int)Math.Round(float.Parse(key[1], CultureInfo.InvariantCulture) * 30) : 1; i > 0 && !Engine.QuitRequested; i--)
-                {
-                    Engine.HoldKey(code);
-                    Engine.Step(1 / 30f);
-                }
+                Step(key.Length > 1 ? Frames(key[1]) : 1, () => Engine.HoldKey(code));
                 return "";
             case "slide":
                 int space = arg.LastIndexOf(' ');
@@ -53,6 +49,18 @@ public class Commands
                 return "";
         }
         return "unknown command " + words[0];
+    }
+
+    static int Frames(string seconds) => (int)Math.Round(float.Parse(seconds, CultureInfo.InvariantCulture) * 30);
+
+    // Runs frames at 30 a second until the count is done or the game quits; `before` sets each frame's input.
+    static void Step(int frames, Action before = null)
+    {
+        for (; frames > 0 && !Engine.QuitRequested; frames--)
+        {
+            before?.Invoke();
+            Engine.Step(1 / 30f);
+        }
     }
 
     static IMenu Top => NMenuManager.Manager.MenuStack.Count > 0 ? NMenuManager.Manager.MenuStack.Peek() : null;

@@ -118,6 +118,7 @@ public static class Scene
         Menu<MenuDynamicAd>("s");
         Menu<MenuFreeGemsInfoPanel>("s");
         Menu<BarbarianInfoPanel>("s");
+        Menu<EasterBunnyInfoPanel>("s");
         Menu<MenuComingSoon>("s");
         Menu<MenuGetJar>("s");
         Menu<MenuEasterBunny>("s").DayStamps = new GameObject[7];

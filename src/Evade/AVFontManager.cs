@@ -21,8 +21,8 @@ public class AVFont {
 public class AVFontManager : MonoBehaviour {
 	
 	static public Color
-		color_AngryGranRunScoreYellow = new Color(255, 204, 0, 255),
-		color_AngryGranRunBuyCoinsYellow = new Color(255, 204, 0, 255);
+		color_AngryGranRunScoreYellow = new Color(1f, 0.8f, 0f, 1f),
+		color_AngryGranRunBuyCoinsYellow = new Color(1f, 0.8f, 0f, 1f);
 	
 	public static AVFontManager Manager;
 	public AVFont[] FontList;

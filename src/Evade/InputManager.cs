@@ -130,7 +130,7 @@ public class InputManager : MonoBehaviour
 	void Start ()
 	{
 		//Dynamically change the thresholds based on screen dpi (dpi/400 is our base)
-		float ratio = Screen.dpi / TargetDPI;
+		float ratio = Screen.dpi > 0 ? Screen.dpi / TargetDPI : 1f;
 		
 		MinXSwipeDelta = DefaultXSwipeDelta * ratio;
 		MinYSwipeDelta = DefaultYSwipeDelta * ratio;

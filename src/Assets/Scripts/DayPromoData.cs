@@ -39,7 +39,7 @@ public class DayPromoData : MonoBehaviour
     {
         if (m_NumberOfDaysCompleted < dayAmount)
         {
-            if (m_NumberOfDaysCompleted == dayAmount - 1)
+            if (m_NumberOfDaysCompleted == dayAmount - 1 && PlayerPrefs.HasKey("AnalyticsStart" + promoName))
             {
                 DateTime startTime = DateTime.Parse(PlayerPrefs.GetString("AnalyticsStart" + promoName));
                 TimeSpan timeTotal = DateTime.Now.Date.Subtract(startTime);

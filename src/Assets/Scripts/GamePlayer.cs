@@ -91,6 +91,7 @@ public class GamePlayer : MonoBehaviour
 	private bool m_WingsFlashing;
 	private bool m_ShieldFlashing;
 	private bool m_MagnetFlashing;
+	private float m_BoostDistance;
 
 	private void Awake()
 	{
@@ -485,7 +486,7 @@ public class GamePlayer : MonoBehaviour
 	{		
         if(GameData.GameState == GameState.Playing)
         {
-			Rect rezRect = new Rect(Screen.width - 80, Screen.height - 250 * DrawingSettings.HeightMultiplier, 120, 150 * DrawingSettings.HeightMultiplier);
+			Rect rezRect = new Rect(Screen.width - 120, Screen.height - 250 * DrawingSettings.HeightMultiplier, 120, 150 * DrawingSettings.HeightMultiplier);
 			if (rezRect.Contains(t.position) && rezTouchStart)
 			{
 				ActivateRez();
@@ -1578,7 +1579,7 @@ public class GamePlayer : MonoBehaviour
                                 case PowerUpType.Sprint:
                                 	Mission.AddProgressToMissions(MissionType.PowerupSprint, 1.0f);
                                 	Mission.AddProgressToMissions(MissionType.Powerups, 1.0f);
-                                    GameData.SprintDistancePickup = GameData.DistanceThisRun = (GameData.DistanceThisRun - Pet.GetStat("PowerupDistance"));
+                                    GameData.SprintDistancePickup = GameData.DistanceThisRun - Pet.GetStat("PowerupDistance");
                                     this.SetPlayerAsPowered();
                                     break;
                                 case PowerUpType.CoinMultiplier:
@@ -1592,7 +1593,7 @@ public class GamePlayer : MonoBehaviour
                                 	Mission.AddProgressToMissions(MissionType.PowerupInvincibility, 1.0f);
                                 	Mission.AddProgressToMissions(MissionType.Powerups, 1.0f);
                                 	
-                                    GameData.InvincibilityDistancePickup = GameData.DistanceThisRun = (GameData.DistanceThisRun - Pet.GetStat("PowerupDistance"));
+                                    GameData.InvincibilityDistancePickup = GameData.DistanceThisRun - Pet.GetStat("PowerupDistance");
                                     this.SetPlayerAsPowered();
                                     break;
                                 case PowerUpType.TripleValue:
@@ -1771,9 +1772,11 @@ public class GamePlayer : MonoBehaviour
 					this.m_ShieldInstance.renderer.enabled = false;
                     GameData.PlayerRunSpeed = 0.65f;
 				}
-				else
+				else if (GameData.IsBoosting)
 				{
-					GameData.AddDistanceToRun((int)(25 * Time.deltaTime));
+					m_BoostDistance += 25 * Time.deltaTime;
+					GameData.AddDistanceToRun((int)m_BoostDistance);
+					m_BoostDistance -= (int)m_BoostDistance;
 				}
 				
 				
@@ -1785,9 +1788,11 @@ public class GamePlayer : MonoBehaviour
 					this.m_ShieldInstance.renderer.enabled = false;
                     GameData.PlayerRunSpeed = 0.8f;
 				}
-				else
+				else if (GameData.IsSuperBoosting)
 				{
-					GameData.AddDistanceToRun((int)(100 * Time.deltaTime));
+					m_BoostDistance += 100 * Time.deltaTime;
+					GameData.AddDistanceToRun((int)m_BoostDistance);
+					m_BoostDistance -= (int)m_BoostDistance;
 				}
 			}
             else

@@ -53,7 +53,7 @@ public class Mission
 
         // -- Cost Level 7
         new MissionSet(new Mission{ m_Name = "Mission 19", m_Goal = 2, m_Cost = 2100, m_MissionType = MissionType.PowerupSprint },
-                       new Mission{ m_Name = "Mission 20", m_Goal = 8, m_Cost = 2700, m_MissionType = MissionType.Powerups },
+                       new Mission{ m_Name = "Mission 20", m_Goal = 8, m_Cost = 2100, m_MissionType = MissionType.Powerups },
                        new Mission{ m_Name = "Mission 21", m_Goal = 1, m_Cost = 2100, m_MissionType = MissionType.Boost }),
 
         // -- Cost Level 8
@@ -94,7 +94,7 @@ public class Mission
         // -- Cost Level 15
         new MissionSet(new Mission{ m_Name = "Mission 42", m_Goal = 5000000, m_Cost = 3700, m_MissionType = MissionType.GainPoints },
                        new Mission{ m_Name = "Mission 43", m_Goal = 500, m_Cost = 3700, m_OneRun = true },
-                       new Mission{ m_Name = "Mission 44", m_Goal = 15, m_Cost = 2700, m_MissionType = MissionType.Powerups }),
+                       new Mission{ m_Name = "Mission 44", m_Goal = 15, m_Cost = 3700, m_MissionType = MissionType.Powerups }),
 
         // -- Cost Level 16
         new MissionSet(new Mission{ m_Name = "Mission 45", m_Goal = 3, m_Cost = 3900, m_MissionType = MissionType.CompleteDailyTask },
@@ -327,6 +327,7 @@ public class Mission
     public void ResetMission()
     {
         m_Progress = 0;
+        m_IsDirty = true;
         Active = true;
     }
 

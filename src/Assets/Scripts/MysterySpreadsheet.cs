@@ -42,9 +42,9 @@ public class MysterySpreadsheet : MonoBehaviour
             binAsset = Resources.Load("MysteryBoxes/Rare", typeof(TextAsset)) as TextAsset;
             LoadSpreadsheetRandom(binAsset.text, rareObjectType, rareObjectValue, rareObjectChance, rareCharacterIDs);
 
-            // the jackpot lists are filled from the rare table
+            // the jackpot lists are filled from the jackpot table
             TextAsset jackpotAsset = Resources.Load("MysteryBoxes/Jackpot", typeof(TextAsset)) as TextAsset;
-            LoadSpreadsheetRandom(binAsset.text, jackPotObjectType, jackPotObjectValue, jackPotObjectChance, jackPotCharacterIDs);
+            LoadSpreadsheetRandom(jackpotAsset.text, jackPotObjectType, jackPotObjectValue, jackPotObjectChance, jackPotCharacterIDs);
     }
 
     public void LoadNewCommon ()

@@ -394,6 +394,7 @@ public class MenuMysteryBox : IMenu
 							this.mysterySheet.commonObjectValue.RemoveAt(i);
 							this.mysterySheet.commonObjectChance.RemoveAt(i);
 							this.mysterySheet.commonCharacterIDs.RemoveAt(i);
+							i--;
 						}
 					}
 				}

@@ -311,7 +311,7 @@ public class MenuCupid : IMenu
 			yield return new WaitForSeconds(QUICK_FADE_OUT_TIME);
 		}
 		
-		for (int i = 2; i >= 0; --i)
+		for (int i = 0; i >= 0; --i)
 		{
 			StartCoroutine(FadeOutStamp(i));
 			yield return new WaitForSeconds(QUICK_FADE_OUT_TIME);
@@ -395,7 +395,7 @@ public class MenuCupid : IMenu
 		Vector3[] startingPositions = { LabelTags[0].transform.localPosition,
 										LabelTags[1].transform.localPosition };
 		
-		while (positionOffsetA.y < 1000f)
+		while (positionOffsetA.y > -1000f)
 		{
 			positionOffsetA += velocityB * Time.deltaTime;
 			velocityB += gravity * Time.deltaTime;

@@ -52,7 +52,7 @@ public class NMenuManager : IMenuManager
 
     private MenuEasterBunny m_EasterBunnyMenu;
 
-    private BarbarianInfoPanel m_EasterBunnyMenuInfo;
+    private EasterBunnyInfoPanel m_EasterBunnyMenuInfo;
 
     private MenuPromotion m_PromotionMenu;
 
@@ -194,7 +194,7 @@ public class NMenuManager : IMenuManager
         m_Xmas12DaysMenu    = (MenuXmas12Days) GameObject.FindObjectOfType(typeof(MenuXmas12Days));
         m_CupidMenu         = (MenuCupid) GameObject.FindObjectOfType(typeof(MenuCupid));
         m_EasterBunnyMenu   = (MenuEasterBunny) GameObject.FindObjectOfType(typeof(MenuEasterBunny));
-        m_EasterBunnyMenuInfo = (BarbarianInfoPanel) GameObject.FindObjectOfType(typeof(BarbarianInfoPanel));
+        m_EasterBunnyMenuInfo = (EasterBunnyInfoPanel) GameObject.FindObjectOfType(typeof(EasterBunnyInfoPanel));
         m_PromotionMenu     = (MenuPromotion) GameObject.FindObjectOfType(typeof(MenuPromotion));
         m_Whatsnew          = (MenuWhatsNew) GameObject.FindObjectOfType(typeof(MenuWhatsNew));
         m_OfferWall         = (MenuOfferWall) GameObject.FindObjectOfType(typeof(MenuOfferWall));
@@ -669,7 +669,7 @@ public class NMenuManager : IMenuManager
         else
         {
             // Use tween for background alpha decrease
-             TweenColor.Begin(ShadowBackgroundObject, 0.2f, new Color(255, 255, 255, 0));
+             TweenColor.Begin(ShadowBackgroundObject, 0.2f, new Color(1, 1, 1, 0));
         }
 
         AVDebug.Log("Checking if requiring coins shown");

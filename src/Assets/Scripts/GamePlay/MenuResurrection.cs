@@ -69,6 +69,13 @@ public class MenuResurrection : IMenu
 			
 			Flurry.TrackEvent("Resurrected", "Arabian Prince Ability (1)", "Cost");
 			GoogleAnalytics.TrackEvent(GoogleAnalytics.CATEGORY_RESURRECTION, "Free Resurrection", "Arabian Prince Ability (1)");
+
+			if (m_ShowingTutorial)
+			{
+				PlayerPrefs.SetInt("GemTutorial", 1);
+				PlayerPrefs.Save();
+				m_ShowingTutorial = false;
+			}
 		}
 		else if (NMenuManager.Manager.CanSpendGemAmountAndPurchase(resurrectionCost) == NMenuManager.PurchaseResult.HAS_ENOUGH_GEMS)
 		{

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -138,7 +139,7 @@ public class MenuOfferWall : IMenu
         //bail if tweeted in 12 hours
         if (timeTweetedString != null && timeTweetedString.Length > 0)
         {
-            DateTime timeTweeted = DateTime.Parse(timeTweetedString);
+            DateTime timeTweeted = DateTime.Parse(timeTweetedString, CultureInfo.InvariantCulture);
 
             var hours = (DateTime.Now - timeTweeted).TotalHours;
 
@@ -203,7 +204,7 @@ public class MenuOfferWall : IMenu
                                 hasGivenTwitter = true;
                             }
 
-                            PlayerData.TwitterTweetTime = DateTime.Now.ToString();
+                            PlayerData.TwitterTweetTime = DateTime.Now.ToString(CultureInfo.InvariantCulture);
                             PlayerPrefs.SetInt(TwitterTweetRewardToCollectKey, 0);
                             PlayerPrefs.Save();
                         }
@@ -222,7 +223,7 @@ public class MenuOfferWall : IMenu
                                 hasGivenTwitter = true;
                             }
 
-                            PlayerData.TwitterTweetTime = DateTime.Now.ToString();
+                            PlayerData.TwitterTweetTime = DateTime.Now.ToString(CultureInfo.InvariantCulture);
                             PlayerPrefs.SetInt(TwitterTweetRewardToCollectKey, 0);
                             PlayerPrefs.Save();
                         };
@@ -379,7 +380,7 @@ public class MenuOfferWall : IMenu
 
     private void CompleteReward(OfferWallSlot RewardButton)
     {
-        if (RewardButton.gameObject == null)
+        if (RewardButton == null)
         {
             return;
         }

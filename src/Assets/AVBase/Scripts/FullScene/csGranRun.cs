@@ -851,7 +851,7 @@ public class csGranRun : MonoBehaviour
 
     void CreateCoinsNormal(stCell cell)
     {
-        float lane = (float)UnityEngine.Random.Range(-1, 1);
+        float lane = (float)UnityEngine.Random.Range(-1, 2);
 
         if (cell.CellType == enCellType.LedgeLeft)
         {
@@ -907,8 +907,8 @@ public class csGranRun : MonoBehaviour
 
     void CreateCoinsDualLane(stCell cell)
     {
-        float lane1 = (float)UnityEngine.Random.Range(-1, 1);
-        float lane2 = (float)UnityEngine.Random.Range(-1, 1);
+        float lane1 = (float)UnityEngine.Random.Range(-1, 2);
+        float lane2 = (float)UnityEngine.Random.Range(-1, 2);
         if (lane1 == lane2)
         {
             if (lane2 == -1)
@@ -1377,7 +1377,7 @@ public class csGranRun : MonoBehaviour
         float diameter = 0.20250002f;
         for (int i = 0; i < colaCanCount; i++)
         {
-            GameObject prefab = CreateSceneryForCell(cell, Obstacles.SceneryYellowCabPrefab, new Vector3(0, 0f, 0), Quaternion.Euler(0, rot, 0));
+            GameObject prefab = CreateSceneryForCell(cell, Obstacles.SceneryCokeCanPrefab, new Vector3(0, 0f, 0), Quaternion.Euler(0, rot, 0));
             GameSceneryObject comp = prefab.GetComponent<GameSceneryObject>();
             UnityEngine.Object.Destroy(comp);
             comp = prefab.AddComponent<GameSceneryObject>();

@@ -456,7 +456,7 @@ public class MenuDeath : IMenu
             {
                 if (Facebook.IsLoggedIn())
                 {
-                    if (GameData.ScoreThisRun > 1.0f)
+                    if (GameData.ScoreThisRun > 1.0f && !GameData.HasPostedToFacebook)
                     {
                         GameData.HasPostedToFacebook = true;
                         StringBuilder msg = new StringBuilder();

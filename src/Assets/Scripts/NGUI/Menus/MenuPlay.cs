@@ -744,7 +744,7 @@ public class MenuPlay : IMenu
 			}
 			pos = i;
 		}
-		if (m_FacebookFriendToBeat != m_SortedFriendList[pos] || refreshFriends)
+		if ((m_FacebookFriendToBeat != m_SortedFriendList[pos] && m_SortedFriendList[pos].Score > 0) || refreshFriends)
 		{
 			if (m_SortedFriendList[pos].Score > 0)
 			{

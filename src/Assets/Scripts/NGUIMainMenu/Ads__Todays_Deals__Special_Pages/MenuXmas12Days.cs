@@ -424,7 +424,7 @@ public class MenuXmas12Days : IMenu
         Vector3[] startingPositions =
             new[] {LabelTags[0].transform.localPosition, LabelTags[1].transform.localPosition};
 
-        while (positionOffsetA.y < 1000)
+        while (positionOffsetA.y > -1000)
         {
             positionOffsetA += velocityB * Time.deltaTime;
             velocityB += gravity * Time.deltaTime;

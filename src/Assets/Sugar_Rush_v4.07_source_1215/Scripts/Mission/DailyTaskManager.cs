@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class DailyTaskManager : MonoBehaviour 
 {
@@ -60,7 +61,7 @@ public class DailyTaskManager : MonoBehaviour
 		DateOfStartingTaskStreak = DateTime.Now.Date;
 
 		if(PlayerPrefs.HasKey("StartingDate"))
-			DateOfStartingTaskStreak = DateTime.Parse(PlayerPrefs.GetString("StartingDate")).Date;
+			DateOfStartingTaskStreak = DateTime.Parse(PlayerPrefs.GetString("StartingDate"), CultureInfo.InvariantCulture).Date;
 
 		CheckForWordReset();
 		CheckForStreakReset();
@@ -300,7 +301,7 @@ public class DailyTaskManager : MonoBehaviour
 		PlayerPrefs.SetString("CurrentWord", m_CurrentWord);
 		PlayerPrefs.SetInt("CurrentDay", CurrentDay);
 		PlayerPrefs.SetInt("NumLetters", m_WordLetterIndex);
-		PlayerPrefs.SetString("StartingDate", DateOfStartingTaskStreak.Date.ToString());
+		PlayerPrefs.SetString("StartingDate", DateOfStartingTaskStreak.Date.ToString(CultureInfo.InvariantCulture));
 
 		PlayerPrefs.Save();
 	}

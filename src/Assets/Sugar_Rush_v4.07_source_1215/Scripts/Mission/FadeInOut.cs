@@ -12,6 +12,7 @@ public class FadeInOut : MonoBehaviour
 	
 	void Start()
 	{
+		startColour = fadeSprite.color;
 		isFadingIn = false;
 		lastTime = Time.time - fadeOut;
 		fadeSprite.color = new Color(startColour.r, startColour.g, startColour.b, 0);

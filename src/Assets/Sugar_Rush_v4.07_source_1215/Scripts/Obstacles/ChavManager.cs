@@ -113,6 +113,7 @@ public class ChavManager : MonoBehaviour
 		else
 		{
 			Chavs.Remove(chav);
+			index--;
 			InactiveChavs.Add(chav);
 			chav.SetObjectInactive();
 		}

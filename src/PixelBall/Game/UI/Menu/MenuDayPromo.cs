@@ -415,7 +415,7 @@ public class MenuDayPromo : IMenu
             yield return new WaitForSeconds(QUICK_FADE_OUT_TIME);
         }
 
-        for (int i = 2; i >= 0; --i)
+        for (int i = 0; i >= 0; --i)
         {
             StartCoroutine(FadeOutStamp(i));
             yield return new WaitForSeconds(QUICK_FADE_OUT_TIME);
@@ -503,7 +503,7 @@ public class MenuDayPromo : IMenu
 
             Vector3[] startingPositions = new Vector3[] { LabelTags[0].transform.localPosition, LabelTags[1].transform.localPosition };
 
-            while (positionOffsetA.y < 1000f)
+            while (positionOffsetA.y > -1000f)
             {
                 positionOffsetA += velocityB * Time.deltaTime;
                 velocityB += gravity * Time.deltaTime;

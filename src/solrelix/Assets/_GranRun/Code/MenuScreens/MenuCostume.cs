@@ -885,23 +885,47 @@ public class MenuCostume : IMenu
 
 		if (left)
 		{
-			skinA.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
-			NGUITools.SetActive(skinA, false);
-			skinB.transform.localScale = new Vector3(CharacterSelectSmallSize, CharacterSelectSmallSize, CharacterSelectSmallSize);
-			skinB.transform.localPosition = new Vector3(-190f, CharacterSelectHeight, 1f);
-			skinC.transform.localScale = new Vector3(CharacterSelectLargeSize, CharacterSelectLargeSize, CharacterSelectLargeSize);
-			skinC.transform.localPosition = new Vector3(0, CharacterSelectHeight, -100);
-			skinD.transform.localScale = new Vector3(CharacterSelectSmallSize, CharacterSelectSmallSize, CharacterSelectSmallSize);
+			if (skinA != null)
+			{
+				skinA.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
+				NGUITools.SetActive(skinA, false);
+			}
+			if (skinB != null)
+			{
+				skinB.transform.localScale = new Vector3(CharacterSelectSmallSize, CharacterSelectSmallSize, CharacterSelectSmallSize);
+				skinB.transform.localPosition = new Vector3(-190f, CharacterSelectHeight, 1f);
+			}
+			if (skinC != null)
+			{
+				skinC.transform.localScale = new Vector3(CharacterSelectLargeSize, CharacterSelectLargeSize, CharacterSelectLargeSize);
+				skinC.transform.localPosition = new Vector3(0, CharacterSelectHeight, -100);
+			}
+			if (skinD != null)
+			{
+				skinD.transform.localScale = new Vector3(CharacterSelectSmallSize, CharacterSelectSmallSize, CharacterSelectSmallSize);
+			}
 		}
 		else
 		{
-			skinA.transform.localScale = new Vector3(CharacterSelectLargeSize, CharacterSelectLargeSize, CharacterSelectLargeSize);
-			skinA.transform.localPosition = new Vector3(0, CharacterSelectHeight, -100f);
-			skinB.transform.localScale = new Vector3(CharacterSelectSmallSize, CharacterSelectSmallSize, CharacterSelectSmallSize);
-			skinB.transform.localPosition = new Vector3(CharacterSelectDistance, CharacterSelectHeight, 1f);
-			skinC.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
-			NGUITools.SetActive(skinC, false);
-			skinD.transform.localScale = new Vector3(CharacterSelectSmallSize, CharacterSelectSmallSize, CharacterSelectSmallSize);
+			if (skinA != null)
+			{
+				skinA.transform.localScale = new Vector3(CharacterSelectLargeSize, CharacterSelectLargeSize, CharacterSelectLargeSize);
+				skinA.transform.localPosition = new Vector3(0, CharacterSelectHeight, -100f);
+			}
+			if (skinB != null)
+			{
+				skinB.transform.localScale = new Vector3(CharacterSelectSmallSize, CharacterSelectSmallSize, CharacterSelectSmallSize);
+				skinB.transform.localPosition = new Vector3(CharacterSelectDistance, CharacterSelectHeight, 1f);
+			}
+			if (skinC != null)
+			{
+				skinC.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
+				NGUITools.SetActive(skinC, false);
+			}
+			if (skinD != null)
+			{
+				skinD.transform.localScale = new Vector3(CharacterSelectSmallSize, CharacterSelectSmallSize, CharacterSelectSmallSize);
+			}
 		}
 
 		moving--;

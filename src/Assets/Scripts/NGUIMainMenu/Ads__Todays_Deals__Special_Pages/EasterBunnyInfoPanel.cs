@@ -1,0 +1,7 @@
+public class EasterBunnyInfoPanel : MenuInfoPanel
+{
+    public override string ToString()
+    {
+        return "Easter Bunny Info";
+    }
+}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -53,9 +54,15 @@ public class PromoJobsTests : GameTest
     {
         PlayerData.FacebookLiked = 1;
         PlayerData.TwitterFollowed = 1;
-        PlayerData.TwitterTweetTime = DateTime.Now.AddHours(-1).ToString();
-        Start();
-        OpenOfferWall();
+        PlayerData.TwitterTweetTime = DateTime.Now.AddHours(-1).ToString(CultureInfo.InvariantCulture);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("en-GB"); // the device's region changed since the tweet
+        try
+        {
+            Start();
+            OpenOfferWall();
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
 
         string wall = Show();
         Assert.Contains("Watch A Video", wall);
@@ -150,8 +157,7 @@ public class PromoJobsTests : GameTest
     [Fact]
     public void IndiaPromoIsHiddenPastItsDateAndItsLastDayUnlocksAndEquipsSlumboy()
     {
-        SaveDays("IndiaDaysCompleted", "IndiaTimeStamp", 6);
-        PlayerPrefs.SetString("AnalyticsStartIndia", DateTime.Now.AddDays(-6).ToString());
+        SaveDays("IndiaDaysCompleted", "IndiaTimeStamp", 6); // no record of when the first day was
         Start();
         Assert.Equal("no button India7DaysButtonHandler", m_Commands.Run("tap India7DaysButtonHandler"));
         Assert.DoesNotContain("India", Show());

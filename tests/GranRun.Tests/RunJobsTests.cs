@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -49,6 +50,10 @@ public class RunJobsTests : GameTest
         Tap();
         Assert.True(GameData.IsCutscenePlaying);
         Assert.Equal("0", Hud.ScoreLabel.text);
+        var run = (csGranRun)UnityEngine.Object.FindObjectOfType(typeof(csGranRun)); // the first rows of coins lie in all three lanes
+        var lanes = run.m_cells.Where(c => c.m_Coins.Count > 0 && c.CellType is not (enCellType.LedgeLeft or enCellType.LedgeRight))
+            .Select(c => Mathf.RoundToInt((c.m_Coins[0].Position.x - c.CellPosition.x) / 0.24f));
+        Assert.Equal(new[] { -1, 0, 1 }, lanes.Distinct().OrderBy(l => l));
 
         Assert.True(Play(() => Hud.DistancePanelLabel.text == "250m", 30));
 
@@ -64,12 +69,15 @@ public class RunJobsTests : GameTest
     {
         SkipTutorial();
         PlayerData.DoubleJump = 1;
-        Force(enCellType.Run, enCellType.Run, enCellType.JumpObstacle, enCellType.DuckObstacle, enCellType.JumpGap, enCellType.Run);
+        Force(enCellType.Run, enCellType.Run, enCellType.JumpObstacle, enCellType.JumpObstacle, enCellType.DuckObstacle, enCellType.JumpGap, enCellType.Run);
         Start();
         Tap();
         m_DoubleJumpGaps = true;
+        var run = (csGranRun)UnityEngine.Object.FindObjectOfType(typeof(csGranRun));
+        stCell cans = run.m_cells.Find(c => c.DeathReason == "Cola Can");
+        Assert.Equal(3, cans.m_deco.Count(d => d.name.Contains("SceneryCokeCanPrefab")));
 
-        Assert.True(Play(() => GameData.DistanceThisRun >= 150, 20));
+        Assert.True(Play(() => GameData.DistanceThisRun >= 175, 20));
 
         Assert.Equal(GameState.Playing, GameData.GameState);
         Assert.Equal(0, GameData.DoubleJumpQuantity);
@@ -190,6 +198,15 @@ public class RunJobsTests : GameTest
         Assert.EndsWith((GameData.ChavsHit - 1).ToString(), Hud.PunkPanelLabel.text);
     }
 
+    // metres run in two seconds once the intro is over
+    int BoostedDistance()
+    {
+        Run("wait 2");
+        int from = GameData.DistanceThisRun;
+        Run("wait 2");
+        return GameData.DistanceThisRun - from;
+    }
+
     [Fact]
     public void BoostAndSuperBoostCarryTheRunPastObstacles()
     {
@@ -200,6 +217,7 @@ public class RunJobsTests : GameTest
         Tap();
         Run("tap SuperBoostButton");
         Assert.False(Hud.BoostButton.gameObject.activeSelf);
+        Assert.InRange(BoostedDistance(), 225, 275); // a cell a second and 100 m a second
 
         Assert.True(Play(() => !GameData.IsSuperBoosting, 40, false));
         Assert.Equal(GameState.Playing, GameData.GameState);
@@ -215,7 +233,8 @@ public class RunJobsTests : GameTest
         Run("wait 0.5");
         Assert.False(Hud.SuperBoostButton.gameObject.activeSelf);
         Run("tap BoostButton");
-        Assert.True(Play(() => !GameData.IsBoosting, 20, false));
+        Assert.InRange(BoostedDistance(), 75, 125); // a cell a second and 25 m a second
+        Assert.True(Play(() => !GameData.IsBoosting, 30, false));
         Assert.InRange(GameData.DistanceThisRun, PlayerData.BoostDistance, PlayerData.BoostDistance + 25);
         Assert.True(Dies(30));
         Assert.Equal(0, PlayerData.Boost);

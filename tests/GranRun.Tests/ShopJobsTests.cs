@@ -45,6 +45,25 @@ public class ShopJobsTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void SkippingTheLastMissionOffersTheLastTenSetsAgainAndSavesThemReset()
+    {
+        foreach (MissionSet set in Mission.MissionSets)
+            foreach (Mission m in new[] { set.MissionA, set.MissionB, set.MissionC })
+                PlayerData.SetIntSecure("M" + m.Name, m.Name == "Mission 116" ? 0 : (int)m.Goal);
+        PlayerData.Coins = 25000;
+        Start();
+        Tap("MissionsButton");
+
+        Assert.Contains("Would You Like to Complete Last 10 Again?", Printed(() => Tap("MissionTabs[2].FinishMissionButton")));
+        Run("answer yes");
+        Tap("PlayButton", 5); // a run saves the missions once its intro is over
+
+        Assert.Equal(Mission.MissionSets.Length - 10, Mission.CurrentMissionIndex);
+        Assert.Equal(0, PlayerData.GetIntSecure("MMission 116"));
+        Assert.Equal(0, PlayerData.GetIntSecure("MMission 88"));
+    }
+
+    [Fact]
     public void AchievementsScreenListsEachWithItsProgress()
     {
         PlayerPrefs.SetInt("0xB16B00B510", 7); // Bad Luck Brian, saved by an earlier session
@@ -139,6 +158,8 @@ public class ShopJobsTests : GameTest, IDisposable
         Assert.True(PlayerData.Coins >= 1000 && PlayerData.Gems >= 1 && PlayerData.Resurrection >= 2 && PlayerData.DoubleJump >= 1 && PlayerData.Boost >= 1);
         Assert.IsType<MenuStore>(Top);
         Assert.Equal(first.Length, PlayerPrefs.GetInt("CurrentMysteryBox")); // the scripted prizes come once; the rest are drawn
+        var sheet = (MysterySpreadsheet)UnityEngine.Object.FindObjectOfType(typeof(MysterySpreadsheet));
+        Assert.Equal(new[] { 25000, 10, 3 }, sheet.jackPotObjectValue); // drawn from the jackpot table
     }
 
     [Fact]

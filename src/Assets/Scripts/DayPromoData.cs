@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -41,14 +42,14 @@ public class DayPromoData : MonoBehaviour
         {
             if (m_NumberOfDaysCompleted == dayAmount - 1 && PlayerPrefs.HasKey("AnalyticsStart" + promoName))
             {
-                DateTime startTime = DateTime.Parse(PlayerPrefs.GetString("AnalyticsStart" + promoName));
+                DateTime startTime = DateTime.Parse(PlayerPrefs.GetString("AnalyticsStart" + promoName), CultureInfo.InvariantCulture);
                 TimeSpan timeTotal = DateTime.Now.Date.Subtract(startTime);
                 GoogleAnalytics.Instance.LogEvent("7DayPromo", "Day Amount", "", (long)timeTotal.TotalDays);
             }
 
             if (m_NumberOfDaysCompleted <= 0)
             {
-                PlayerPrefs.SetString("AnalyticsStart" + promoName, DateTime.Now.ToString());
+                PlayerPrefs.SetString("AnalyticsStart" + promoName, DateTime.Now.ToString(CultureInfo.InvariantCulture));
                 PlayerPrefs.Save();
             }
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Serialization;
 using System.Text;
 
@@ -638,7 +639,7 @@ public class MenuDeath : IMenu
 
     public void SavePromoTime()
     {
-        PlayerPrefs.SetString(AVUtility.ScrambleStringFlip("PromoTime"), DateTime.Now.ToString());
+        PlayerPrefs.SetString(AVUtility.ScrambleStringFlip("PromoTime"), DateTime.Now.ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.Save();
     }
 
@@ -648,7 +649,7 @@ public class MenuDeath : IMenu
 
         if (curProm != string.Empty)
         {
-            m_CurrentTimePromo = DateTime.Parse(curProm);
+            m_CurrentTimePromo = DateTime.Parse(curProm, CultureInfo.InvariantCulture);
         }
         else
         {

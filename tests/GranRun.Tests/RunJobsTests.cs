@@ -12,7 +12,7 @@ public class RunJobsTests : GameTest
     static void LettersDoneToday()
     {
         PlayerPrefs.SetInt("CurrentDay", 1);
-        PlayerPrefs.SetString("StartingDate", DateTime.Now.Date.ToString());
+        PlayerPrefs.SetString("StartingDate", DateTime.Now.Date.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
     static void Force(params enCellType[] cells) => GameData.TileForceSpawnList.AddRange(cells);

@@ -7,6 +7,8 @@ public class RunJobsTests : GameTest
 {
     static MenuPlay Hud => Menu<MenuPlay>();
 
+    static csGranRun Track => (csGranRun)UnityEngine.Object.FindObjectOfType(typeof(csGranRun));
+
     static void SkipTutorial() => PlayerPrefs.SetInt("FinishedTutorial", 1);
 
     static void LettersDoneToday()
@@ -50,10 +52,9 @@ public class RunJobsTests : GameTest
         Tap();
         Assert.True(GameData.IsCutscenePlaying);
         Assert.Equal("0", Hud.ScoreLabel.text);
-        var run = (csGranRun)UnityEngine.Object.FindObjectOfType(typeof(csGranRun)); // the first rows of coins lie in all three lanes
-        var lanes = run.m_cells.Where(c => c.m_Coins.Count > 0 && c.CellType is not (enCellType.LedgeLeft or enCellType.LedgeRight))
+        var lanes = Track.m_cells.Where(c => c.m_Coins.Count > 0 && c.CellType is not (enCellType.LedgeLeft or enCellType.LedgeRight))
             .Select(c => Mathf.RoundToInt((c.m_Coins[0].Position.x - c.CellPosition.x) / 0.24f));
-        Assert.Equal(new[] { -1, 0, 1 }, lanes.Distinct().OrderBy(l => l));
+        Assert.Equal(new[] { -1, 0, 1 }, lanes.Distinct().OrderBy(l => l)); // the first rows of coins lie in all three lanes
 
         Assert.True(Play(() => Hud.DistancePanelLabel.text == "250m", 30));
 
@@ -73,8 +74,7 @@ public class RunJobsTests : GameTest
         Start();
         Tap();
         m_DoubleJumpGaps = true;
-        var run = (csGranRun)UnityEngine.Object.FindObjectOfType(typeof(csGranRun));
-        stCell cans = run.m_cells.Find(c => c.DeathReason == "Cola Can");
+        stCell cans = Track.m_cells.Find(c => c.DeathReason == "Cola Can");
         Assert.Equal(3, cans.m_deco.Count(d => d.name.Contains("SceneryCokeCanPrefab")));
 
         Assert.True(Play(() => GameData.DistanceThisRun >= 175, 20));
@@ -173,7 +173,7 @@ public class RunJobsTests : GameTest
         LettersDoneToday();
         Start();
         Tap();
-        var run = (csGranRun)UnityEngine.Object.FindObjectOfType(typeof(csGranRun));
+        csGranRun run = Track;
 
         Assert.False(Play(() => run.m_cells.Exists(c => c.PowerUp != null), 40));
         Assert.True(GameData.DistanceThisRun >= 500);

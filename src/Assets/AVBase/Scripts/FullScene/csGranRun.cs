@@ -757,18 +757,18 @@ public class csGranRun : MonoBehaviour
                     if(!GameData.hasGotMysteryBoxTokenThisRun && GameData.DistanceThisRun >= GameData.mysteryTokenDistance)
                     {
                         GameData.mysteryTokenDistance += UnityEngine.Random.Range(1500, 2000);
-                        GameObject prefab = (GameObject)Instantiate(PickupPrefabs.MysteryBoxTokenPrefab, spawnPos, Quaternion.identity);
-                        cell.m_Powerups.Add(new PowerUpObject(prefab, PowerUpType.MysteryBoxToken));
-                        cell.PowerUp = new PowerUpObject(prefab, PowerUpType.MysteryBoxToken);
+                        GameObject pickup = (GameObject)Instantiate(PickupPrefabs.MysteryBoxTokenPrefab, spawnPos, Quaternion.identity);
+                        cell.m_Powerups.Add(new PowerUpObject(pickup, PowerUpType.MysteryBoxToken));
+                        cell.PowerUp = new PowerUpObject(pickup, PowerUpType.MysteryBoxToken);
                         return;
                     }
 
                     if (MenuCollectables.isCollectablesActive && GameData.DistanceThisRun >= GameData.collectableTokenDistance && !NMenuManager.Manager.GetCollectablesMenu().HasUnlocked())
                     {
                         GameData.collectableTokenDistance += UnityEngine.Random.Range(1500, 2000);
-                        GameObject prefab = (GameObject)Instantiate(PickupPrefabs.CollectablesCharacterPrefab, spawnPos, Quaternion.identity);
-                        cell.m_Powerups.Add(new PowerUpObject(prefab, PowerUpType.CollectablesCharacter));
-                        cell.PowerUp = new PowerUpObject(prefab, PowerUpType.CollectablesCharacter);
+                        GameObject pickup = (GameObject)Instantiate(PickupPrefabs.CollectablesCharacterPrefab, spawnPos, Quaternion.identity);
+                        cell.m_Powerups.Add(new PowerUpObject(pickup, PowerUpType.CollectablesCharacter));
+                        cell.PowerUp = new PowerUpObject(pickup, PowerUpType.CollectablesCharacter);
                         return;
                     }
                 }
@@ -779,9 +779,9 @@ public class csGranRun : MonoBehaviour
                 {
                     if (PlayerData.TimeSlow > 0)
                     {
-                        GameObject prefab = (GameObject)Instantiate(PickupPrefabs.SandTimerPrefab, spawnPos, Quaternion.identity);
-                        cell.m_Powerups.Add(new PowerUpObject(prefab, PowerUpType.SlowTime));
-                        cell.PowerUp = new PowerUpObject(prefab, PowerUpType.SlowTime);
+                        GameObject pickup = (GameObject)Instantiate(PickupPrefabs.SandTimerPrefab, spawnPos, Quaternion.identity);
+                        cell.m_Powerups.Add(new PowerUpObject(pickup, PowerUpType.SlowTime));
+                        cell.PowerUp = new PowerUpObject(pickup, PowerUpType.SlowTime);
                     }
                     return;
                 }
@@ -789,28 +789,28 @@ public class csGranRun : MonoBehaviour
                 else if (powerUpOutcome > (PlayerData.SkinSelected == 5 ? 0.8f : 0.6f) - PlayerData.SprintChanceIncrease && PlayerData.Sprint > 0
                     && !GameData.IsSprinting && !GameData.IsInvincible) //sprint
                 {
-                    GameObject prefab = (GameObject)Instantiate(PickupPrefabs.SprintPrefab, spawnPos, Quaternion.identity);
-                    cell.m_Powerups.Add(new PowerUpObject(prefab, PowerUpType.Sprint));
-                    cell.PowerUp = new PowerUpObject(prefab, PowerUpType.Sprint);
+                    GameObject pickup = (GameObject)Instantiate(PickupPrefabs.SprintPrefab, spawnPos, Quaternion.identity);
+                    cell.m_Powerups.Add(new PowerUpObject(pickup, PowerUpType.Sprint));
+                    cell.PowerUp = new PowerUpObject(pickup, PowerUpType.Sprint);
                 }
                 else if (powerUpOutcome > (PlayerData.SkinSelected == 5 ? 0.75f : 0.4f) && PlayerData.Invincibility > 0
                     && !GameData.IsSprinting && !GameData.IsInvincible) //invincibility
                 {
-                    GameObject prefab = (GameObject)Instantiate(PickupPrefabs.InvincibilityPrefab, spawnPos, Quaternion.identity);
-                    cell.m_Powerups.Add(new PowerUpObject(prefab, PowerUpType.Invincibility));
-                    cell.PowerUp = new PowerUpObject(prefab, PowerUpType.Invincibility);
+                    GameObject pickup = (GameObject)Instantiate(PickupPrefabs.InvincibilityPrefab, spawnPos, Quaternion.identity);
+                    cell.m_Powerups.Add(new PowerUpObject(pickup, PowerUpType.Invincibility));
+                    cell.PowerUp = new PowerUpObject(pickup, PowerUpType.Invincibility);
                 }
                 else if (powerUpOutcome > (PlayerData.SkinSelected == 5 ? 0.5f : 0.2f) && PlayerData.Magnet > 0) //magnet
                 {
-                    GameObject prefab = (GameObject)Instantiate(PickupPrefabs.MagnetPrefab, spawnPos, Quaternion.identity);
-                    cell.m_Powerups.Add(new PowerUpObject(prefab, PowerUpType.Magnet));
-                    cell.PowerUp = new PowerUpObject(prefab, PowerUpType.Magnet);
+                    GameObject pickup = (GameObject)Instantiate(PickupPrefabs.MagnetPrefab, spawnPos, Quaternion.identity);
+                    cell.m_Powerups.Add(new PowerUpObject(pickup, PowerUpType.Magnet));
+                    cell.PowerUp = new PowerUpObject(pickup, PowerUpType.Magnet);
                 }
                 else if (powerUpOutcome > 0f && PlayerData.CoinMultiplier > 0) //cm
                 {
-                    GameObject prefab = (GameObject)Instantiate(PickupPrefabs.CoinMultiplierPrefab, spawnPos, Quaternion.identity);
-                    cell.m_Powerups.Add(new PowerUpObject(prefab, PowerUpType.CoinMultiplier));
-                    cell.PowerUp = new PowerUpObject(prefab, PowerUpType.CoinMultiplier);
+                    GameObject pickup = (GameObject)Instantiate(PickupPrefabs.CoinMultiplierPrefab, spawnPos, Quaternion.identity);
+                    cell.m_Powerups.Add(new PowerUpObject(pickup, PowerUpType.CoinMultiplier));
+                    cell.PowerUp = new PowerUpObject(pickup, PowerUpType.CoinMultiplier);
                 }
             }
         }
@@ -851,7 +851,7 @@ public class csGranRun : MonoBehaviour
 
     void CreateCoinsNormal(stCell cell)
     {
-        float lane = (float)UnityEngine.Random.Range(-1, 2);
+        float lane = UnityEngine.Random.Range(-1, 2);
 
         if (cell.CellType == enCellType.LedgeLeft)
         {
@@ -907,8 +907,8 @@ public class csGranRun : MonoBehaviour
 
     void CreateCoinsDualLane(stCell cell)
     {
-        float lane1 = (float)UnityEngine.Random.Range(-1, 2);
-        float lane2 = (float)UnityEngine.Random.Range(-1, 2);
+        float lane1 = UnityEngine.Random.Range(-1, 2);
+        float lane2 = UnityEngine.Random.Range(-1, 2);
         if (lane1 == lane2)
         {
             if (lane2 == -1)
@@ -998,11 +998,11 @@ public class csGranRun : MonoBehaviour
             Vector3 lanePosition = Vector3.zero;
             if (cell.CellDirection == enCellDir.North || cell.CellDirection == enCellDir.South)
             {
-                lanePosition.x = Mathf.Lerp((float)startLane, (float)endLane, lanePer * j) * 0.24f;
+                lanePosition.x = Mathf.Lerp(startLane, endLane, lanePer * j) * 0.24f;
             }
             if (cell.CellDirection == enCellDir.East || cell.CellDirection == enCellDir.West)
             {
-                lanePosition.z = Mathf.Lerp((float)startLane, (float)endLane, lanePer * j) * 0.24f;
+                lanePosition.z = Mathf.Lerp(startLane, endLane, lanePer * j) * 0.24f;
             }
 
             Coin coin = m_CoinManager.SpawnCoin(pos + lanePosition);
@@ -1279,7 +1279,7 @@ public class csGranRun : MonoBehaviour
 
     GameObject CreateSceneryForCell(stCell cell, GameObject prefab, Vector3 offset, Quaternion rotation)
     {
-        GameObject ret = PoolingManager.Create(prefab, cell.CellPosition + offset, rotation) as GameObject;
+        GameObject ret = PoolingManager.Create(prefab, cell.CellPosition + offset, rotation);
         cell.m_deco.Add(ret);
         return ret;
     }
@@ -1377,22 +1377,22 @@ public class csGranRun : MonoBehaviour
         float diameter = 0.20250002f;
         for (int i = 0; i < colaCanCount; i++)
         {
-            GameObject prefab = CreateSceneryForCell(cell, Obstacles.SceneryCokeCanPrefab, new Vector3(0, 0f, 0), Quaternion.Euler(0, rot, 0));
-            GameSceneryObject comp = prefab.GetComponent<GameSceneryObject>();
-            UnityEngine.Object.Destroy(comp);
-            comp = prefab.AddComponent<GameSceneryObject>();
+            GameObject colaCan = CreateSceneryForCell(cell, Obstacles.SceneryCokeCanPrefab, new Vector3(0, 0f, 0), Quaternion.Euler(0, rot, 0));
+            GameSceneryObject scenery = colaCan.GetComponent<GameSceneryObject>();
+            UnityEngine.Object.Destroy(scenery);
+            scenery = colaCan.AddComponent<GameSceneryObject>();
             if (cell.CellDirection == enCellDir.North || cell.CellDirection == enCellDir.South)
             {
-                comp.PositionOffset = new Vector3(-diameter + diameter * i, -0.03f, 0);
+                scenery.PositionOffset = new Vector3(-diameter + diameter * i, -0.03f, 0);
             }
             else
             {
-                comp.PositionOffset = new Vector3(0, -0.03f, -diameter + diameter * i);
+                scenery.PositionOffset = new Vector3(0, -0.03f, -diameter + diameter * i);
             }
-            comp.CurrentCell = cell;
-            comp.IsMoving = true;
-            comp.IsOnCrossroad = false;
-            comp.OffsetMultiplier = 0.25f;
+            scenery.CurrentCell = cell;
+            scenery.IsMoving = true;
+            scenery.IsOnCrossroad = false;
+            scenery.OffsetMultiplier = 0.25f;
         }
 
         cell.DeathReason = "Cola Can";
@@ -1570,13 +1570,13 @@ public class csGranRun : MonoBehaviour
                 break;
         }
         CreateStraightStreetModel(cell, new Vector3(0, rot, 0));
-        GameObject prefab = CreateSceneryForCell(cell, Obstacles.SceneryDinosaurPrefab, new Vector3(0, 0, 0), Quaternion.Euler(0, rot, 0));
-        GameSceneryObject comp = prefab.AddComponent<GameSceneryObject>();
-        comp.CurrentCell = cell;
-        comp.IsMoving = true;
-        comp.IsOnCrossroad = false;
-        comp.AnimationToPlayOnStart = "idle";
-        comp.AnimationToPlayOnActivate = "run";
+        GameObject dinosaur = CreateSceneryForCell(cell, Obstacles.SceneryDinosaurPrefab, new Vector3(0, 0, 0), Quaternion.Euler(0, rot, 0));
+        GameSceneryObject scenery = dinosaur.AddComponent<GameSceneryObject>();
+        scenery.CurrentCell = cell;
+        scenery.IsMoving = true;
+        scenery.IsOnCrossroad = false;
+        scenery.AnimationToPlayOnStart = "idle";
+        scenery.AnimationToPlayOnActivate = "run";
 
         cell.DeathReason = "Dinosaur";
     }
@@ -1887,13 +1887,13 @@ public class csGranRun : MonoBehaviour
         GranRunThemePack pack = GetThemePackForCell(cell);
         
         CellSceneryObject[] positions = cell.CellModel.GetComponentsInChildren<CellSceneryObject>();
-        foreach (CellSceneryObject obj in positions)
+        foreach (CellSceneryObject point in positions)
         {
             int chance = UnityEngine.Random.Range(0, 100);
-            if (obj.SpawnChance == 100 || chance < obj.SpawnChance)
+            if (point.SpawnChance == 100 || chance < point.SpawnChance)
             {
                 GameObject prefab = pack.SceneryObjects[UnityEngine.Random.Range(0, pack.SceneryObjects.Length)];
-                cell.m_deco.Add(PoolingManager.Create(prefab, obj.transform.position, obj.transform.rotation));
+                cell.m_deco.Add(PoolingManager.Create(prefab, point.transform.position, point.transform.rotation));
             }
         }
     }

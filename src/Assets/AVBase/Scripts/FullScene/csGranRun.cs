@@ -207,7 +207,7 @@ public class csGranRun : MonoBehaviour
                 {
                     if(UnityEngine.Random.Range(0f,1f) > 0.8f)
                     {
-                        GameData.ChavTilesRemaining = 5;
+                        GameData.ChavTilesRemaining = GameConstants.ChavNumTilesToSpawn;
                     }
                 }
             }
@@ -243,7 +243,7 @@ public class csGranRun : MonoBehaviour
             if (GameData.UsingDistanceCulling && cell.CellModelRenderer != null)
             {
                 Vector3 cellPos = cell.CellModel.transform.position;
-                if (Mathf.Abs(cellPos.x - m_GamePlayer.Position.x) > 10 || Mathf.Abs(cellPos.z - m_GamePlayer.Position.z) > 10)
+                if (Mathf.Abs(cellPos.x - m_GamePlayer.Position.x) > GameConstants.CullingDistance || Mathf.Abs(cellPos.z - m_GamePlayer.Position.z) > GameConstants.CullingDistance)
                 {
                     if (cell.CellModel.activeSelf)
                     {
@@ -622,7 +622,7 @@ public class csGranRun : MonoBehaviour
             return;
         }
 
-        if (cellOutcome > 0.8f && GameData.DistanceThisRun >= 1250)
+        if (cellOutcome > 0.8f && GameData.DistanceThisRun >= GameConstants.DistanceUntilDinosaurCells)
         {
             if (timeUntilDinosaurAvailable <= 0)
             {
@@ -633,11 +633,11 @@ public class csGranRun : MonoBehaviour
         }
         
 
-        if (cellOutcome > 0.7f && GameData.DistanceThisRun >= 1000)
+        if (cellOutcome > 0.7f && GameData.DistanceThisRun >= GameConstants.DistanceUntilLeftRightCells)
         {
             CreateNarrowObstacle(cell);
 
-            if (GameData.DistanceThisRun >= 1500 && UnityEngine.Random.Range(0f, 1f) <= 0.2f)
+            if (GameData.DistanceThisRun >= GameConstants.DistanceUntilHardLeftRightCells && UnityEngine.Random.Range(0f, 1f) <= GameConstants.ChanceOfHardLeftRightCell)
             {
                 for (int i = 0; i < UnityEngine.Random.Range(3, 8); i++)
                 {
@@ -647,13 +647,13 @@ public class csGranRun : MonoBehaviour
             return;
         }
 
-        if (cellOutcome > 0.65f && GameData.DistanceThisRun >= 750)
+        if (cellOutcome > 0.65f && GameData.DistanceThisRun >= GameConstants.DistanceUntilSlideJumpCells)
         {
             CreateDuckJumpObstacle(cell);
             return;
         }
 
-        if(cellOutcome > 0.5f && GameData.DistanceThisRun >= 250)
+        if(cellOutcome > 0.5f && GameData.DistanceThisRun >= GameConstants.DistanceUntilSlideCells)
         {
             CreateDuckObstacle(cell);
             return;
@@ -716,7 +716,7 @@ public class csGranRun : MonoBehaviour
             return;
         }
 
-        if (UnityEngine.Random.Range(0f, 1f) > (1f - (0.15f + PlayerData.PowerupChanceIncrease)) 
+        if (UnityEngine.Random.Range(0f, 1f) > (1f - (GameConstants.PowerupChance + PlayerData.PowerupChanceIncrease)) 
             && m_cells.IndexOf(cell) > 2 
             && !cell.IsCorner())
         {
@@ -727,21 +727,21 @@ public class csGranRun : MonoBehaviour
                 switch (cell.CellDirection)
                 {
                     case enCellDir.North:
-                        xOffset = cell.CellType == enCellType.LedgeLeft ? -0.27f : 0.27f;
+                        xOffset = cell.CellType == enCellType.LedgeLeft ? -GameConstants.TiltRange : GameConstants.TiltRange;
                         break;
                     case enCellDir.East:
-                        zOffset = cell.CellType == enCellType.LedgeLeft ? 0.27f : -0.27f;
+                        zOffset = cell.CellType == enCellType.LedgeLeft ? GameConstants.TiltRange : -GameConstants.TiltRange;
                         break;
                     case enCellDir.South:
-                        xOffset = cell.CellType == enCellType.LedgeLeft ? 0.27f : -0.27f;
+                        xOffset = cell.CellType == enCellType.LedgeLeft ? GameConstants.TiltRange : -GameConstants.TiltRange;
                         break;
                     case enCellDir.West:
-                        zOffset = cell.CellType == enCellType.LedgeLeft ? -0.27f : 0.27f;
+                        zOffset = cell.CellType == enCellType.LedgeLeft ? -GameConstants.TiltRange : GameConstants.TiltRange;
                         break;
                 }
             }
 
-            Vector3 spawnPos = cell.CellPosition + new Vector3(xOffset, 0.3f, zOffset);
+            Vector3 spawnPos = cell.CellPosition + new Vector3(xOffset, GameConstants.PowerupHeight, zOffset);
 
             if (DailyTaskManager.SpawningLetters)
             {
@@ -823,16 +823,16 @@ public class csGranRun : MonoBehaviour
             return;
         }
 
-        if (UnityEngine.Random.Range(0f, 1f) > 0.25f)
+        if (UnityEngine.Random.Range(0f, 1f) > GameConstants.CoinSpawnChance)
         {
 
-            if (GameCoinManager.CoinsSpawnedThisRun >= 300)
+            if (GameCoinManager.CoinsSpawnedThisRun >= GameConstants.CoinsSpawnedUntilDiagonal)
             {
-                if (GameCoinManager.CoinsSpawnedThisRun >= 500 && UnityEngine.Random.Range(0f, 1f) <= 0.35f && cell.CellType != enCellType.LedgeLeft && cell.CellType != enCellType.LedgeRight)
+                if (GameCoinManager.CoinsSpawnedThisRun >= GameConstants.CoinsSpawnedUntilDualLanes && UnityEngine.Random.Range(0f, 1f) <= GameConstants.CoinDualLaneChance && cell.CellType != enCellType.LedgeLeft && cell.CellType != enCellType.LedgeRight)
                 {
                     CreateCoinsDualLane(cell);
                 }
-                else if (UnityEngine.Random.Range(0f, 1f) <= 0.8f && cell.CellType != enCellType.JumpGap && cell.CellType != enCellType.JumpObstacle && cell.CellType != enCellType.DuckJump && cell.CellType != enCellType.LedgeLeft && cell.CellType != enCellType.LedgeRight)
+                else if (UnityEngine.Random.Range(0f, 1f) <= GameConstants.CoinDiagonalChance && cell.CellType != enCellType.JumpGap && cell.CellType != enCellType.JumpObstacle && cell.CellType != enCellType.DuckJump && cell.CellType != enCellType.LedgeLeft && cell.CellType != enCellType.LedgeRight)
                 {
                     CreateCoinsDiagonal(cell);
                 }
@@ -890,18 +890,18 @@ public class csGranRun : MonoBehaviour
             jump = false;
         }
 
-            CreateCoinsInLane(cell, lane, lane, 10f, jump);  
+            CreateCoinsInLane(cell, lane, lane, GameConstants.CoinNumberPerSpawn, jump);  
     }
 
     void CreateCoinsDiagonal(stCell cell)
     {
         if (UnityEngine.Random.Range(0f, 1f) > 0.5f)
         {
-            CreateCoinsInLane(cell, 1f, -1f, 10f, false);
+            CreateCoinsInLane(cell, 1f, -1f, GameConstants.CoinNumberPerDiagonalSpawn, false);
         }
         else
         {
-            CreateCoinsInLane(cell, -1f, 1f, 10f, false);
+            CreateCoinsInLane(cell, -1f, 1f, GameConstants.CoinNumberPerDiagonalSpawn, false);
         }
     }
 
@@ -938,8 +938,8 @@ public class csGranRun : MonoBehaviour
             jump = jump2 = false;
         }
 
-        CreateCoinsInLane(cell, lane1, lane1, jump ? 10f : 10f, jump);
-        CreateCoinsInLane(cell, lane2, lane2, jump2 ? 10f : 10f, jump2);
+        CreateCoinsInLane(cell, lane1, lane1, jump ? GameConstants.CoinNumberPerLaneSpawn : GameConstants.CoinNumberPerLaneSpawn, jump);
+        CreateCoinsInLane(cell, lane2, lane2, jump2 ? GameConstants.CoinNumberPerLaneSpawn : GameConstants.CoinNumberPerLaneSpawn, jump2);
     }
 
     void CreateCoinsInLane(stCell cell, float startLane, float endLane, float coinsToSpawn, bool jump)
@@ -966,7 +966,7 @@ public class csGranRun : MonoBehaviour
         for (float k = min; k < max; k+=lengthPer)
         {
             Vector3 pos = cell.CellPosition;
-            pos.y = 0.05f;
+            pos.y = GameConstants.CoinHeight;
 
             float cellLength = (k * 6f) - 3f;
             switch (cell.CellDirection)
@@ -990,19 +990,19 @@ public class csGranRun : MonoBehaviour
                 pos.y += JumpGapCoinHeightFormula(k, min, max * GameData.PlayerRunSpeed * 2);
             }
 
-            if (pos.y < 0.05f)
+            if (pos.y < GameConstants.CoinHeight)
             {
-                pos.y = 0.05f;
+                pos.y = GameConstants.CoinHeight;
             }
 
             Vector3 lanePosition = Vector3.zero;
             if (cell.CellDirection == enCellDir.North || cell.CellDirection == enCellDir.South)
             {
-                lanePosition.x = Mathf.Lerp(startLane, endLane, lanePer * j) * 0.24f;
+                lanePosition.x = Mathf.Lerp(startLane, endLane, lanePer * j) * GameConstants.CoinWidth;
             }
             if (cell.CellDirection == enCellDir.East || cell.CellDirection == enCellDir.West)
             {
-                lanePosition.z = Mathf.Lerp(startLane, endLane, lanePer * j) * 0.24f;
+                lanePosition.z = Mathf.Lerp(startLane, endLane, lanePer * j) * GameConstants.CoinWidth;
             }
 
             Coin coin = m_CoinManager.SpawnCoin(pos + lanePosition);
@@ -1019,13 +1019,13 @@ public class csGranRun : MonoBehaviour
 
     float JumpGapCoinHeightFormula(float k, float min, float max)
     {
-        return Mathf.Sin(((k - min) / (max - min)) * 3f) * 0.3f;
+        return Mathf.Sin(((k - min) / (max - min)) * GameConstants.CoinSinMultiplier) * GameConstants.CoinHeightMultiplier;
     }
 
     bool CreateNextCell(stCell previous, int cellCount)
     {
 
-        if (cellCount == 4)
+        if (cellCount == GameConstants.MaxCells)
         {
             return false;
         }
@@ -1086,16 +1086,16 @@ public class csGranRun : MonoBehaviour
         switch (previousCell.CellDirection) //creaate new one based off previous.
         {
             case enCellDir.North:
-                newPosition.z += 6f;
+                newPosition.z += GameConstants.CellSpacing;
                 break;
             case enCellDir.South:
-                newPosition.z -= 6f;
+                newPosition.z -= GameConstants.CellSpacing;
                 break;
             case enCellDir.East:
-                newPosition.x += 6f;
+                newPosition.x += GameConstants.CellSpacing;
                 break;
             case enCellDir.West:
-                newPosition.x -= 6f;
+                newPosition.x -= GameConstants.CellSpacing;
                 break;
         }
 
@@ -1116,7 +1116,7 @@ public class csGranRun : MonoBehaviour
         {
             if (!spawnedForced)
             {
-                if (GameData.DistanceThisRun >= 500 && GameData.ChavTilesRemaining <= 0)
+                if (GameData.DistanceThisRun >= GameConstants.DistanceUntilCornerCells && GameData.ChavTilesRemaining <= 0)
                 {
                     if (cellCount > (UnityEngine.Random.Range(0F, 1F) > 0.25F ? 1 : 2))
                     {
@@ -1131,7 +1131,7 @@ public class csGranRun : MonoBehaviour
                         makeCornerCell = false;
                     }
 
-                    if (GameData.DistanceThisRun >= 1000 && makeCornerCell && GameData.ThemeChangeTimer <= 0f)
+                    if (GameData.DistanceThisRun >= GameConstants.DistanceUntilJunctionCells && makeCornerCell && GameData.ThemeChangeTimer <= 0f)
                     {
                         outcome = UnityEngine.Random.Range(0f, 1f);
 

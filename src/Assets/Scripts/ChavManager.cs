@@ -12,48 +12,48 @@ public class ChavManager : MonoBehaviour
 
 	public void AddChav(stCell cell)
 	{
-		Chav obj = null;
+		Chav chav = null;
 		
 		if (InactiveChavs.Count > 0)
 		{
-			obj = InactiveChavs[0];
+			chav = InactiveChavs[0];
 			
 			InactiveChavs.RemoveAt(0);
 			
-			obj.SetObjectActive();
+			chav.SetObjectActive();
 		}
 		else
 		{
 			//create a new one
-			obj = InstantiateNewChav(UnityEngine.Random.Range(0, ChavPrefabs.Length));
+			chav = InstantiateNewChav(UnityEngine.Random.Range(0, ChavPrefabs.Length));
 		}
 
-		Chavs.Add(obj);
-		obj.OnStart(cell.CellPosition, cell.CellDirection, Random.Range(0,5));
+		Chavs.Add(chav);
+		chav.OnStart(cell.CellPosition, cell.CellDirection, Random.Range(0,5));
 		
 		GameData.ChavsAboutToSpawn++;
 	}
 	
 	public void AddChav(stCell cell, int index)
 	{
-		Chav obj = null;
+		Chav chav = null;
 
 		if (InactiveChavs.Count > 0)
 		{
-			obj = InactiveChavs[0];
+			chav = InactiveChavs[0];
 			
 			InactiveChavs.RemoveAt(0);
 			
-			obj.SetObjectActive();
+			chav.SetObjectActive();
 		}
 		else
 		{
 			//create a new one
-			obj = InstantiateNewChav(UnityEngine.Random.Range(0, ChavPrefabs.Length));
+			chav = InstantiateNewChav(UnityEngine.Random.Range(0, ChavPrefabs.Length));
 		}
 
-		Chavs.Add(obj);
-		obj.OnStart(cell.CellPosition, cell.CellDirection, index);
+		Chavs.Add(chav);
+		chav.OnStart(cell.CellPosition, cell.CellDirection, index);
 		
 		GameData.ChavsSpawned++;
 	}
@@ -62,15 +62,15 @@ public class ChavManager : MonoBehaviour
 	{
 		GameObject gameObj = PoolingManager.Create(ChavPrefabs[index]);
 		
-		Chav tmp = gameObj.AddComponent<Chav>();
+		Chav chav = gameObj.AddComponent<Chav>();
 		
-		tmp.index = index;
+		chav.index = index;
 		
-		tmp.transform.parent = this.transform;
+		chav.transform.parent = this.transform;
 		
-		tmp.ShadowPrefab = this.ShadowPrefab;
+		chav.ShadowPrefab = this.ShadowPrefab;
 
-		return tmp;
+		return chav;
 	}
 	
 	public void DestroyAll()

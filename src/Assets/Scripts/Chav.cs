@@ -125,19 +125,19 @@ public class Chav : MonoBehaviour
 		switch(Direction)
 		{
 		case enCellDir.North:
-			Position += new Vector3(0, 0, -1 * dt );
+			Position += new Vector3(0, 0, -Speed * dt );
 			break;
 			
 		case enCellDir.East:
-			Position += new Vector3(-1 * dt, 0, 0 );
+			Position += new Vector3(-Speed * dt, 0, 0 );
 			break;
 			
 		case enCellDir.South:
-			Position += new Vector3(0, 0, 1 * dt );
+			Position += new Vector3(0, 0, Speed * dt );
 			break;
 			
 		case enCellDir.West:
-			Position += new Vector3(1 * dt, 0, 0 );
+			Position += new Vector3(Speed * dt, 0, 0 );
 			break;
 		}
 

@@ -14,9 +14,9 @@ public class GameCoinManager : MonoBehaviour
 	{
 		for (int i = 0; i < count; i++)
 		{
-			GameObject obj = (GameObject)Instantiate(CoinPrefab);
-			obj.transform.parent = transform;
-			m_Coins.Add(obj.GetComponent<Coin>());
+			GameObject coinObject = (GameObject)Instantiate(CoinPrefab);
+			coinObject.transform.parent = transform;
+			m_Coins.Add(coinObject.GetComponent<Coin>());
 		}
 	}
 

@@ -24,16 +24,16 @@ public static class PoolingManager
             }
         }
 
-        GameObject obj = (GameObject)Object.Instantiate(prefab, position, rotation);
-        PooledObject record = obj.GetComponent<PooledObject>();
+        GameObject instance = (GameObject)Object.Instantiate(prefab, position, rotation);
+        PooledObject record = instance.GetComponent<PooledObject>();
         if (record == null)
         {
-            record = obj.AddComponent<PooledObject>();
+            record = instance.AddComponent<PooledObject>();
         }
         record.prefab = prefab;
         record.Active = true;
         m_Pool.Add(record);
-        return obj;
+        return instance;
     }
 
     // Takes any object; only those made by Create come back out of Create.

@@ -24,9 +24,9 @@ public class ShaderManager : MonoBehaviour
 		Manager = this;
 	}
 	
-	public void SetLightmapping(bool flag)
+	public void SetLightmapping(bool lightmapped)
 	{
-		if (flag)
+		if (lightmapped)
 		{
 			XmasUnlit.shader = CurvedLightmappedUnlit;
 			XmasUnlit2.shader = CurvedLightmappedUnlit;

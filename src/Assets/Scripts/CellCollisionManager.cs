@@ -27,29 +27,29 @@ public class CellCollisionManager : MonoBehaviour
 				float top = 3;
 				float bottom = -3;
 				
-				Vector3 sizeA = new Vector3(-area.LeanStart, 0, Mathf.Lerp(top, bottom, area.LengthStart)) + transform.position;
-				sizeA = RotateAroundPoint(sizeA, transform.position, transform.rotation);
+				Vector3 cornerA = new Vector3(-area.LeanStart, 0, Mathf.Lerp(top, bottom, area.LengthStart)) + transform.position;
+				cornerA = RotateAroundPoint(cornerA, transform.position, transform.rotation);
 				
-				Vector3 sizeB = new Vector3(-area.LeanEnd, 0.6f, Mathf.Lerp(top, bottom, area.LengthEnd)) + transform.position;
-				sizeB = RotateAroundPoint(sizeB, transform.position, transform.rotation);
+				Vector3 cornerB = new Vector3(-area.LeanEnd, 0.6f, Mathf.Lerp(top, bottom, area.LengthEnd)) + transform.position;
+				cornerB = RotateAroundPoint(cornerB, transform.position, transform.rotation);
 				
 				area.color = new Color(1,1,0);
 				
 				Gizmos.color = area.color;
-				Gizmos.DrawLine(new Vector3(sizeA.x, sizeA.y, sizeA.z), new Vector3(sizeA.x, sizeA.y, sizeB.z));
-				Gizmos.DrawLine(new Vector3(sizeA.x, sizeA.y, sizeB.z), new Vector3(sizeB.x, sizeA.y, sizeB.z));
-				Gizmos.DrawLine(new Vector3(sizeB.x, sizeA.y, sizeB.z), new Vector3(sizeB.x, sizeA.y, sizeA.z));
-				Gizmos.DrawLine(new Vector3(sizeB.x, sizeA.y, sizeA.z), new Vector3(sizeA.x, sizeA.y, sizeA.z));
+				Gizmos.DrawLine(new Vector3(cornerA.x, cornerA.y, cornerA.z), new Vector3(cornerA.x, cornerA.y, cornerB.z));
+				Gizmos.DrawLine(new Vector3(cornerA.x, cornerA.y, cornerB.z), new Vector3(cornerB.x, cornerA.y, cornerB.z));
+				Gizmos.DrawLine(new Vector3(cornerB.x, cornerA.y, cornerB.z), new Vector3(cornerB.x, cornerA.y, cornerA.z));
+				Gizmos.DrawLine(new Vector3(cornerB.x, cornerA.y, cornerA.z), new Vector3(cornerA.x, cornerA.y, cornerA.z));
 				
-				Gizmos.DrawLine(new Vector3(sizeA.x, sizeB.y, sizeA.z), new Vector3(sizeA.x, sizeB.y, sizeB.z));
-				Gizmos.DrawLine(new Vector3(sizeA.x, sizeB.y, sizeB.z), new Vector3(sizeB.x, sizeB.y, sizeB.z));
-				Gizmos.DrawLine(new Vector3(sizeB.x, sizeB.y, sizeB.z), new Vector3(sizeB.x, sizeB.y, sizeA.z));
-				Gizmos.DrawLine(new Vector3(sizeB.x, sizeB.y, sizeA.z), new Vector3(sizeA.x, sizeB.y, sizeA.z));
+				Gizmos.DrawLine(new Vector3(cornerA.x, cornerB.y, cornerA.z), new Vector3(cornerA.x, cornerB.y, cornerB.z));
+				Gizmos.DrawLine(new Vector3(cornerA.x, cornerB.y, cornerB.z), new Vector3(cornerB.x, cornerB.y, cornerB.z));
+				Gizmos.DrawLine(new Vector3(cornerB.x, cornerB.y, cornerB.z), new Vector3(cornerB.x, cornerB.y, cornerA.z));
+				Gizmos.DrawLine(new Vector3(cornerB.x, cornerB.y, cornerA.z), new Vector3(cornerA.x, cornerB.y, cornerA.z));
 				
-				Gizmos.DrawLine(new Vector3(sizeA.x, sizeA.y, sizeA.z), new Vector3(sizeA.x, sizeB.y, sizeA.z));
-				Gizmos.DrawLine(new Vector3(sizeB.x, sizeA.y, sizeA.z), new Vector3(sizeB.x, sizeB.y, sizeA.z));
-				Gizmos.DrawLine(new Vector3(sizeA.x, sizeA.y, sizeB.z), new Vector3(sizeA.x, sizeB.y, sizeB.z));
-				Gizmos.DrawLine(new Vector3(sizeB.x, sizeA.y, sizeB.z), new Vector3(sizeB.x, sizeB.y, sizeB.z));
+				Gizmos.DrawLine(new Vector3(cornerA.x, cornerA.y, cornerA.z), new Vector3(cornerA.x, cornerB.y, cornerA.z));
+				Gizmos.DrawLine(new Vector3(cornerB.x, cornerA.y, cornerA.z), new Vector3(cornerB.x, cornerB.y, cornerA.z));
+				Gizmos.DrawLine(new Vector3(cornerA.x, cornerA.y, cornerB.z), new Vector3(cornerA.x, cornerB.y, cornerB.z));
+				Gizmos.DrawLine(new Vector3(cornerB.x, cornerA.y, cornerB.z), new Vector3(cornerB.x, cornerB.y, cornerB.z));
 			}
 		}
 	}

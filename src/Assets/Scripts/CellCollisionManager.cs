@@ -70,10 +70,10 @@ public class CellCollisionManager : MonoBehaviour
 				if (area.LengthEnd > 1) area.LengthEnd = 1;
 				if (area.LengthEnd < 0) area.LengthEnd = 0;
 				
-				if (area.LeanStart < -0.27f) area.LeanStart = -0.27f;
-				if (area.LeanEnd > 0.27f) area.LeanEnd = 0.27f;
-				if (area.LeanStart > 0.27f) area.LeanStart = 0.27f;
-				if (area.LeanEnd < -0.27f) area.LeanEnd = -0.27f;
+				if (area.LeanStart < -GameConstants.TiltRange) area.LeanStart = -GameConstants.TiltRange;
+				if (area.LeanEnd > GameConstants.TiltRange) area.LeanEnd = GameConstants.TiltRange;
+				if (area.LeanStart > GameConstants.TiltRange) area.LeanStart = GameConstants.TiltRange;
+				if (area.LeanEnd < -GameConstants.TiltRange) area.LeanEnd = -GameConstants.TiltRange;
 			}
 		}
 	}

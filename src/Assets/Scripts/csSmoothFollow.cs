@@ -7,7 +7,7 @@ public class csSmoothFollow : MonoBehaviour
 	public Transform target;
 	public float rotationDamping = 3f;
 	public float distanceDamping = 3f;
-	public float TargetDistance = 0.6f;
+	public float TargetDistance = GameConstants.CameraNormalDistance;
 
 	private float m_Distance;
 	private Quaternion m_Rotation = Quaternion.identity;

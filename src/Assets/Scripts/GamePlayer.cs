@@ -40,7 +40,7 @@ public class GamePlayer : MonoBehaviour
 	ChavManager 		m_ChavManager;
 
 	// Making classes calls more efficient.
-	csGranRun 			TempleRunClass;
+	csGranRun 			GranRunClass;
 	GameCoinManager 	CoinManager;
 	
 	public string[]		PlayerMeshPrefabNames;
@@ -95,7 +95,7 @@ public class GamePlayer : MonoBehaviour
 
 	private void Awake()
 	{
-		TempleRunClass 	= (csGranRun)FindObjectOfType(typeof(csGranRun));
+		GranRunClass 	= (csGranRun)FindObjectOfType(typeof(csGranRun));
 		CoinManager 	= (GameCoinManager)FindObjectOfType(typeof(GameCoinManager));
 		m_InputManager  = (InputManager)FindObjectOfType(typeof(InputManager));
 		deathMenu = GameObject.Find("DeathMenu").GetComponent<MenuDeath>();
@@ -330,7 +330,7 @@ public class GamePlayer : MonoBehaviour
     	m_CameraTargetTransform = cameraTarget.transform;
 
 		// Start the player at the starting cell
-		GameData.PlayerCurrentCell      = TempleRunClass.m_cells[0];
+		GameData.PlayerCurrentCell      = GranRunClass.m_cells[0];
 		this.m_PlayerDirection			= enCellDir.North;
 		this.m_PlayerNextDirection		= enCellDir.North;
 		this.m_PlayerPreviousCellDirection = enCellDir.North;
@@ -1054,7 +1054,7 @@ public class GamePlayer : MonoBehaviour
 			// Straight away translate to the next cell.
 			if (GameData.PlayerCurrentCell == null)
 			{
-				GameData.PlayerCurrentCell      = TempleRunClass.m_cells[0];
+				GameData.PlayerCurrentCell      = GranRunClass.m_cells[0];
 				this.m_PlayerDirection			= enCellDir.North;
 				this.m_PlayerNextDirection		= enCellDir.North;
 				this.m_PlayerPreviousCellDirection = enCellDir.North;
@@ -1631,7 +1631,7 @@ public class GamePlayer : MonoBehaviour
                                 m_PowerupBillboard.renderer.material = GameData.PlayerCurrentCell.PowerUp.mesh.renderer.material;
                             }
 
-                            foreach (stCell c in TempleRunClass.m_cells)
+                            foreach (stCell c in GranRunClass.m_cells)
                             {
                                 if (c.PowerUp != null)
                                 {
@@ -2076,7 +2076,7 @@ public class GamePlayer : MonoBehaviour
 			IsDead = false;
 			rollingForward = false;
 			ActivatePaidResurrection();
-			TempleRunClass.CreateResurrectionCells();
+			GranRunClass.CreateResurrectionCells();
 		}
 		
 		private bool		m_IsInResurrectionMenu = false;

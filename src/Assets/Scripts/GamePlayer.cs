@@ -1676,11 +1676,11 @@ public class GamePlayer : MonoBehaviour
 		
 		private IEnumerator FlashMagnet(float time)
 		{
-			Renderer shieldRenderer = this.m_PowerupBillboard.GetComponent<Renderer>();
+			Renderer billboardRenderer = this.m_PowerupBillboard.GetComponent<Renderer>();
 		    
-			while (m_MagnetFlashing && shieldRenderer != null)
+			while (m_MagnetFlashing && billboardRenderer != null)
 			{
-				shieldRenderer.enabled = !shieldRenderer.enabled;
+				billboardRenderer.enabled = !billboardRenderer.enabled;
 				yield return new WaitForSeconds(time);
 			}
 		}

@@ -298,7 +298,7 @@ public class GamePlayer : MonoBehaviour
 			GameConstants.AnimationSpeedSlide = 0.7f;
 		}
 		
-		GameData.PlayerRunSpeed = 0.55f*PlayerData.FasterSpeed*PlayerData.FasterSpeed2;
+		GameData.PlayerRunSpeed = GameConstants.SpeedStart*PlayerData.FasterSpeed*PlayerData.FasterSpeed2;
 
 		this.m_PlayerObject.animation["run"].speed		= GameData.PlayerRunSpeed * 3.5f * this.m_PlayerUpdateTimeMultiplier;
 		this.m_PlayerObject.animation["run_look"].speed	= 0.5f;
@@ -538,7 +538,7 @@ public class GamePlayer : MonoBehaviour
 	private void ApplyJumpForce(bool doubleJump)
 	{
 		m_AllowDoubleJump = !doubleJump;
-		m_PlayerJumpVelocity = 8;
+		m_PlayerJumpVelocity = GameConstants.PlayerJumpForce;
 		this.m_PlayerSlide = 0;
 		
 		if (PlayerData.SkinSelected == 14)
@@ -558,7 +558,7 @@ public class GamePlayer : MonoBehaviour
 		this.m_PlayerObject = (GameObject)Instantiate(loadedObject, new Vector3(0.13f, -100.7f, -2.1f), Quaternion.Euler(0, 0, 0));
 		this.PlayerTransform = this.m_PlayerObject.transform;
 
-		GameData.PlayerRunSpeed = 0.55f*PlayerData.FasterSpeed*PlayerData.FasterSpeed2;
+		GameData.PlayerRunSpeed = GameConstants.SpeedStart*PlayerData.FasterSpeed*PlayerData.FasterSpeed2;
 
 		this.m_PlayerObject.animation["run"].speed		= GameData.PlayerRunSpeed * 3.5f * this.m_PlayerUpdateTimeMultiplier;
 		this.m_PlayerObject.animation["run_look"].speed	= 0.5f;
@@ -937,8 +937,8 @@ public class GamePlayer : MonoBehaviour
         {
         	if (GameData.GameState != GameState.Pause && !GameData.IsInTutorial)
         	{
-				GameData.PlayerRunSpeed			+= timeIncrease * this.m_PlayerUpdateTimeMultiplier * 0.0015f;
-				GameData.PlayerRunSpeed			= Mathf.Clamp(GameData.PlayerRunSpeed, 0.4f, 1.15f);
+				GameData.PlayerRunSpeed			+= timeIncrease * this.m_PlayerUpdateTimeMultiplier * GameConstants.SpeedIncrease;
+				GameData.PlayerRunSpeed			= Mathf.Clamp(GameData.PlayerRunSpeed, GameConstants.MinSpeed, GameConstants.MaxSpeed);
 			}
 			
 			if (!DebuggingCamera && !IsDead)
@@ -1271,11 +1271,11 @@ public class GamePlayer : MonoBehaviour
 			}
 			else
 			{
-				m_PlayerJumpVelocity += -22f * ( Time.deltaTime * (this.m_PlayerUpdateTimeMultiplier < 1f ? this.m_PlayerUpdateTimeMultiplier : 1f) );
+				m_PlayerJumpVelocity += GameConstants.PlayerJumpGravity * ( Time.deltaTime * (this.m_PlayerUpdateTimeMultiplier < 1f ? this.m_PlayerUpdateTimeMultiplier : 1f) );
 			}
 			
 			
-			this.Position.y += m_PlayerJumpHeight * 0.2f;
+			this.Position.y += m_PlayerJumpHeight * GameConstants.PlayerJumpVisualMultiplier;
 		}
 		
 		/// <summary>

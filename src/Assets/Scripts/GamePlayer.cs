@@ -300,27 +300,27 @@ public class GamePlayer : MonoBehaviour
 		
 		GameData.PlayerRunSpeed = GameConstants.SpeedStart*PlayerData.FasterSpeed*PlayerData.FasterSpeed2;
 
-		this.m_PlayerObject.animation["run"].speed		= GameData.PlayerRunSpeed * 3.5f * this.m_PlayerUpdateTimeMultiplier;
+		this.m_PlayerObject.animation["run"].speed		= GameData.PlayerRunSpeed * GameConstants.AnimationSpeedRun * this.m_PlayerUpdateTimeMultiplier;
 		this.m_PlayerObject.animation["run_look"].speed	= 0.5f;
 		
 		// HACK
 		AVDebug.Log("Hack: Speedup Cupid Animations");
 		if (PlayerData.SkinSelected == 16)
 		{
-			this.m_PlayerObject.animation["jump"].speed		= 1.0f * this.m_PlayerUpdateTimeMultiplier * 2.5f;
+			this.m_PlayerObject.animation["jump"].speed		= GameConstants.AnimationSpeedJump * this.m_PlayerUpdateTimeMultiplier * 2.5f;
 			this.m_PlayerObject.animation["slide"].speed	= GameConstants.AnimationSpeedSlide * this.m_PlayerUpdateTimeMultiplier * 1.5f;
-			this.m_PlayerObject.animation["jump_flip"].speed= 1.0f * this.m_PlayerUpdateTimeMultiplier * 2.5f;
+			this.m_PlayerObject.animation["jump_flip"].speed= GameConstants.AnimationSpeedJump * this.m_PlayerUpdateTimeMultiplier * 2.5f;
 		}
 		else
 		{
-			if (this.m_PlayerObject.animation["jump_flip"]) this.m_PlayerObject.animation["jump_flip"].speed = 1.0f * this.m_PlayerUpdateTimeMultiplier;
-			if (this.m_PlayerObject.animation["jump"]) this.m_PlayerObject.animation["jump"].speed		= 1.0f * this.m_PlayerUpdateTimeMultiplier;
+			if (this.m_PlayerObject.animation["jump_flip"]) this.m_PlayerObject.animation["jump_flip"].speed = GameConstants.AnimationSpeedJump * this.m_PlayerUpdateTimeMultiplier;
+			if (this.m_PlayerObject.animation["jump"]) this.m_PlayerObject.animation["jump"].speed		= GameConstants.AnimationSpeedJump * this.m_PlayerUpdateTimeMultiplier;
 			if (this.m_PlayerObject.animation["slide"]) this.m_PlayerObject.animation["slide"].speed	= GameConstants.AnimationSpeedSlide * this.m_PlayerUpdateTimeMultiplier;			
 		}
 		
-		if (this.m_PlayerObject.animation["kick"]) this.m_PlayerObject.animation["kick"].speed	= 1.5f * this.m_PlayerUpdateTimeMultiplier;
-		if (this.m_PlayerObject.animation["backflip"]) this.m_PlayerObject.animation["backflip"].speed	= 1.5f * this.m_PlayerUpdateTimeMultiplier;
-		if (this.m_PlayerObject.animation["punch"]) this.m_PlayerObject.animation["punch"].speed	= 1.5f * this.m_PlayerUpdateTimeMultiplier;
+		if (this.m_PlayerObject.animation["kick"]) this.m_PlayerObject.animation["kick"].speed	= GameConstants.AnimationSpeedAttack * this.m_PlayerUpdateTimeMultiplier;
+		if (this.m_PlayerObject.animation["backflip"]) this.m_PlayerObject.animation["backflip"].speed	= GameConstants.AnimationSpeedAttack * this.m_PlayerUpdateTimeMultiplier;
+		if (this.m_PlayerObject.animation["punch"]) this.m_PlayerObject.animation["punch"].speed	= GameConstants.AnimationSpeedAttack * this.m_PlayerUpdateTimeMultiplier;
 
 
     	cameraTarget = new GameObject();
@@ -560,13 +560,13 @@ public class GamePlayer : MonoBehaviour
 
 		GameData.PlayerRunSpeed = GameConstants.SpeedStart*PlayerData.FasterSpeed*PlayerData.FasterSpeed2;
 
-		this.m_PlayerObject.animation["run"].speed		= GameData.PlayerRunSpeed * 3.5f * this.m_PlayerUpdateTimeMultiplier;
+		this.m_PlayerObject.animation["run"].speed		= GameData.PlayerRunSpeed * GameConstants.AnimationSpeedRun * this.m_PlayerUpdateTimeMultiplier;
 		this.m_PlayerObject.animation["run_look"].speed	= 0.5f;
-		this.m_PlayerObject.animation["jump"].speed		= 1.0f * this.m_PlayerUpdateTimeMultiplier;
+		this.m_PlayerObject.animation["jump"].speed		= GameConstants.AnimationSpeedJump * this.m_PlayerUpdateTimeMultiplier;
 		this.m_PlayerObject.animation["slide"].speed	= GameConstants.AnimationSpeedSlide * this.m_PlayerUpdateTimeMultiplier;
-		this.m_PlayerObject.animation["kick"].speed	= 1.5f * this.m_PlayerUpdateTimeMultiplier;
-		this.m_PlayerObject.animation["backflip"].speed	= 1.5f * this.m_PlayerUpdateTimeMultiplier;
-		this.m_PlayerObject.animation["punch"].speed	= 1.5f * this.m_PlayerUpdateTimeMultiplier;
+		this.m_PlayerObject.animation["kick"].speed	= GameConstants.AnimationSpeedAttack * this.m_PlayerUpdateTimeMultiplier;
+		this.m_PlayerObject.animation["backflip"].speed	= GameConstants.AnimationSpeedAttack * this.m_PlayerUpdateTimeMultiplier;
+		this.m_PlayerObject.animation["punch"].speed	= GameConstants.AnimationSpeedAttack * this.m_PlayerUpdateTimeMultiplier;
 		this.m_PlayerObject.animation["trip"].speed= 3.0f;
 		this.m_PlayerObject.animation["roll"].speed= 3.0f;
 
@@ -958,15 +958,15 @@ public class GamePlayer : MonoBehaviour
 		/// </summary>
         private void UpdateAnimationSpeeds()
         {
-           this.m_PlayerObject.animation["run"].speed		        = 3.5f * this.m_PlayerUpdateTimeMultiplier * GameData.PlayerRunSpeed;
+           this.m_PlayerObject.animation["run"].speed		        = GameConstants.AnimationSpeedRun * this.m_PlayerUpdateTimeMultiplier * GameData.PlayerRunSpeed;
 
 			if (this.m_PlayerUpdateTimeMultiplier != 1)
 			{
-				this.m_PlayerObject.animation["jump"].speed	        = 1.0f * (this.m_PlayerUpdateTimeMultiplier < 1f ? this.m_PlayerUpdateTimeMultiplier : 1f);
+				this.m_PlayerObject.animation["jump"].speed	        = GameConstants.AnimationSpeedJump * (this.m_PlayerUpdateTimeMultiplier < 1f ? this.m_PlayerUpdateTimeMultiplier : 1f);
 				this.m_PlayerObject.animation["slide"].speed        = GameConstants.AnimationSpeedSlide * (this.m_PlayerUpdateTimeMultiplier < 1f ? this.m_PlayerUpdateTimeMultiplier : 1f);
-				this.m_PlayerObject.animation["kick"].speed	        = 1.5f  * this.m_PlayerUpdateTimeMultiplier;
-				this.m_PlayerObject.animation["backflip"].speed     = 1.5f  * this.m_PlayerUpdateTimeMultiplier;
-				this.m_PlayerObject.animation["punch"].speed        = 1.5f  * this.m_PlayerUpdateTimeMultiplier;
+				this.m_PlayerObject.animation["kick"].speed	        = GameConstants.AnimationSpeedAttack  * this.m_PlayerUpdateTimeMultiplier;
+				this.m_PlayerObject.animation["backflip"].speed     = GameConstants.AnimationSpeedAttack  * this.m_PlayerUpdateTimeMultiplier;
+				this.m_PlayerObject.animation["punch"].speed        = GameConstants.AnimationSpeedAttack  * this.m_PlayerUpdateTimeMultiplier;
 			}
         }
         

@@ -158,12 +158,12 @@ public class GamePlayer : MonoBehaviour
     		if (GameData.DistanceThisRun >= 30)
     		{
     			NMenuManager.Manager.OnHideStartingConsumables();
-    			m_CameraSmoothFollow.rotationDamping = 6;
-   				m_CameraSmoothFollow.distanceDamping = 6;
+    			m_CameraSmoothFollow.rotationDamping = GameConstants.CameraEndDamping;
+   				m_CameraSmoothFollow.distanceDamping = GameConstants.CameraDistanceEndDamping;
     		}
     		else
     		{
-    			m_CameraSmoothFollow.distanceDamping = 100;
+    			m_CameraSmoothFollow.distanceDamping = GameConstants.CameraDistanceStartDamping;
     		}
     		
     		SmoothTiltingStart();		
@@ -175,7 +175,7 @@ public class GamePlayer : MonoBehaviour
 			m_CoinParticlesTransform.position = m_PlayerObject.transform.position + new Vector3(0, 0.05f, 0);
 			PowerupStarsParticles.transform.position = m_PlayerObject.transform.position + new Vector3(0, 0.05f, 0);
 			
-			m_CameraSmoothFollow.TargetDistance = 0.6f;
+			m_CameraSmoothFollow.TargetDistance = GameConstants.CameraNormalDistance;
 			
 			if (IsDead)
 			{
@@ -208,12 +208,12 @@ public class GamePlayer : MonoBehaviour
 		{
 			// When the cutscene is done smoothly transition into tilting.
 			GameData.AllowTilting = true;
-			if (TiltSpeed < 0.175f)
+			if (TiltSpeed < GameConstants.MobileTiltSpeed)
 			{
-				TiltSpeed += 0.1f * (Time.deltaTime * this.m_PlayerUpdateTimeMultiplier);
-				if (TiltSpeed > 0.175f)
+				TiltSpeed += GameConstants.TiltSpeedIncrease * (Time.deltaTime * this.m_PlayerUpdateTimeMultiplier);
+				if (TiltSpeed > GameConstants.MobileTiltSpeed)
 				{
-					TiltSpeed = 0.175f;
+					TiltSpeed = GameConstants.MobileTiltSpeed;
 				}
 			}
 		}
@@ -234,9 +234,9 @@ public class GamePlayer : MonoBehaviour
         GameData.OptionSensitivity = PlayerData.Sensitivity;
         m_TiltMultiplier = GameData.OptionSensitivity;
         
-        if (m_TiltMultiplier < 0.1f)
+        if (m_TiltMultiplier < GameConstants.SensitivityLowest)
         {
-        	m_TiltMultiplier = 0.1f;
+        	m_TiltMultiplier = GameConstants.SensitivityLowest;
         }
         
         if (this.m_PlayerObject != null)
@@ -1405,8 +1405,8 @@ public class GamePlayer : MonoBehaviour
 				GameData.CameraZRotation = -(m_tilt * 10f);
 				
 				// Camera Specific
-				m_tilt = Mathf.Lerp(m_tilt, 0, Time.deltaTime * m_PlayerUpdateTimeMultiplier * 1.5f);
-				m_tilt = Mathf.Clamp(m_tilt, -0.27f, 0.27f);
+				m_tilt = Mathf.Lerp(m_tilt, 0, Time.deltaTime * m_PlayerUpdateTimeMultiplier * GameConstants.TiltLerpSpeed);
+				m_tilt = Mathf.Clamp(m_tilt, -GameConstants.TiltRange, GameConstants.TiltRange);
 	
 	            PlayerTransform.Translate(Vector3.right * m_tilt);
 				cameraTarget.transform.Translate(Vector3.right * m_tilt * 1);

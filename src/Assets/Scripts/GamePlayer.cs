@@ -197,7 +197,7 @@ public class GamePlayer : MonoBehaviour
    		SmokeParticles.transform.position = new Vector3(0, 0.05f, -0.5f);
     	SmokeParticles.gameObject.SetActive(false);
     	SmokeParticles.gameObject.SetActive(true);
-    	SmokeParticles.Emit(20);
+    	SmokeParticles.Emit(GameConstants.ParticleSmokeAmount);
     	Mission.AddProgressToMissions(MissionType.PlayGame, 1.0f);
 		Mission.SaveAll();
     }
@@ -393,7 +393,7 @@ public class GamePlayer : MonoBehaviour
 		this.m_ShieldInstance.transform.localScale = new Vector3(1, 1, 1);
 		this.m_ShieldInstance.renderer.enabled = false;
 		
-		GameData.ResurrectionCooldownLeft = 4.0f;
+		GameData.ResurrectionCooldownLeft = GameConstants.ResurrectionTimeout;
 		
 		StartCoroutine(this.FireStartingSmokeParticles());
 		IsDead = false;			
@@ -816,7 +816,7 @@ public class GamePlayer : MonoBehaviour
                         return;
                 }
 
-                GameData.ResurrectionTimeLeft = 29.0f;
+                GameData.ResurrectionTimeLeft = GameConstants.ResurrectionTime;
                 GameData.ResurrectionQuantity -= 1;
                 PlayerData.Resurrection = GameData.ResurrectionQuantity;
                 GameData.IsResurrectionActive = true;
@@ -922,7 +922,7 @@ public class GamePlayer : MonoBehaviour
 			GameData.ResurrectionTimeLeft = 0f;
 			GameData.IsResurrectionActive = false;
 			GameData.IsSuperResurrectionActive = false;
-			GameData.ResurrectionCooldownLeft = 4.0f;
+			GameData.ResurrectionCooldownLeft = GameConstants.ResurrectionTimeout;
 			
 			this.m_WingsFlashing = false;
 			
@@ -996,7 +996,7 @@ public class GamePlayer : MonoBehaviour
 			if (GameData.PlayerTimer >= 1.0f)
 			{
 				m_HasTurned = false;
-				GameData.AddDistanceToRun(25);
+				GameData.AddDistanceToRun(GameConstants.DistancePerTile);
 				GameData.PlayerTimer = 0;
 				
 				m_PlayerPreviousCellDirection = GameData.PlayerCurrentCell.CellDirection;
@@ -1136,7 +1136,7 @@ public class GamePlayer : MonoBehaviour
 				
 				if (GameData.PlayerCurrentCell.CellType == enCellType.JumpObstacle)
 				{
-					if (GameData.PlayerTimer >= 0.49f && GameData.PlayerTimer <= 0.51f && ((m_PlayerJumpHeight <= 0) || this.m_Stumble > 0))
+					if (GameData.PlayerTimer >= GameConstants.ObstacleJumpMinTimer && GameData.PlayerTimer <= GameConstants.ObstacleJumpMaxTimer && ((m_PlayerJumpHeight <= 0) || this.m_Stumble > 0))
 					{
 						if (!GameData.IsResurrectionActive && !GameData.IsSuperResurrectionActive)
 						{
@@ -1181,7 +1181,7 @@ public class GamePlayer : MonoBehaviour
 				
 				if (GameData.PlayerCurrentCell.CellType == enCellType.JumpGap)
 				{
-					if (GameData.PlayerTimer > 0.425f && GameData.PlayerTimer < 0.575f && (m_PlayerJumpHeight <= 0 || this.m_Stumble > 0))
+					if (GameData.PlayerTimer > GameConstants.ObstacleBrokenTileMinTimer && GameData.PlayerTimer < GameConstants.ObstacleBrokenTileMaxTimer && (m_PlayerJumpHeight <= 0 || this.m_Stumble > 0))
 					{
 						if (!GameData.IsResurrectionActive && !GameData.IsSuperResurrectionActive)
 						{
@@ -1798,7 +1798,7 @@ public class GamePlayer : MonoBehaviour
             else
             {
                 // Snap the distance to whole cells
-                GameData.DistanceThisRun = AVUtility.RoundToNumber(GameData.DistanceThisRun, 25);
+                GameData.DistanceThisRun = AVUtility.RoundToNumber(GameData.DistanceThisRun, GameConstants.DistancePerTile);
              }
 			
 			if (GameData.DistanceThisRun - GameData.InvincibilityDistancePickup < PlayerData.InvincibilityDistance)
@@ -1886,7 +1886,7 @@ public class GamePlayer : MonoBehaviour
 		
 		public void KillPlayer(bool forceDeath)
 		{
-			GameData.AddDistanceToRun((int)(GameData.PlayerTimer * 25));
+			GameData.AddDistanceToRun((int)(GameData.PlayerTimer * GameConstants.DistancePerTile));
 			
 			GoogleAnalytics.TrackEvent("Death", "Cause", GameData.PlayerCurrentCell.DeathReason);
 			

@@ -1425,10 +1425,10 @@ public class GamePlayer : MonoBehaviour
 					if (coin.IsActive)
 					{
 						// Check that we've collided with the coin
-						if (Mathf.Abs(playerPosition.x - coin.Position.x) <= 0.1f * (GameData.MagnetTimeRemaining > 0 ? 2 : 1))
+						if (Mathf.Abs(playerPosition.x - coin.Position.x) <= GameConstants.PickupDistance * (GameData.MagnetTimeRemaining > 0 ? 2 : 1))
 						{
-							if (Mathf.Abs(playerPosition.z - coin.Position.z) <= 0.1f * (GameData.MagnetTimeRemaining > 0 ? 2 : 1) 
-							    && Mathf.Abs(playerPosition.y - coin.Position.y) <= 0.15f)
+							if (Mathf.Abs(playerPosition.z - coin.Position.z) <= GameConstants.PickupDistance * (GameData.MagnetTimeRemaining > 0 ? 2 : 1) 
+							    && Mathf.Abs(playerPosition.y - coin.Position.y) <= GameConstants.PickupDistanceY)
 							{
 								GameData.AddCoinsToRun(coin.MonetaryValue);
 								NMenuManager.Manager.UpdateCoinDisplay();
@@ -1480,9 +1480,9 @@ public class GamePlayer : MonoBehaviour
 						}
 						
 						//sets chav to attack before smash
-						if (Mathf.Abs(playerPosition.x - chav.Position.x) < (down ? 0.1f : 0.75f))
+						if (Mathf.Abs(playerPosition.x - chav.Position.x) < (down ? 0.1f : GameConstants.ChavAttackDistance))
 						{
-							if(Mathf.Abs(playerPosition.z - chav.Position.z) < ( down ? 0.75f : 0.1f))
+							if(Mathf.Abs(playerPosition.z - chav.Position.z) < ( down ? GameConstants.ChavAttackDistance : 0.1f))
 							{
 								if (Mathf.Abs(playerPosition.y - chav.Position.y) < 0.15f && !chav.AttackAnimationApplied)
 								{
@@ -1696,13 +1696,13 @@ public class GamePlayer : MonoBehaviour
 				powerupOccurring = true;
 				
 				GameData.TimeSlowRemaining -= Time.deltaTime;
-				if (this.m_PlayerUpdateTimeMultiplier > 0.4f)
+				if (this.m_PlayerUpdateTimeMultiplier > GameConstants.PowerupMinSpeed)
 				{
 					this.m_PlayerUpdateTimeMultiplier -= 0.32f * Time.deltaTime;
 				
-					if (this.m_PlayerUpdateTimeMultiplier < 0.4f)
+					if (this.m_PlayerUpdateTimeMultiplier < GameConstants.PowerupMinSpeed)
 					{
-						this.m_PlayerUpdateTimeMultiplier = 0.4f;
+						this.m_PlayerUpdateTimeMultiplier = GameConstants.PowerupMinSpeed;
 					}
 				}
 			}
@@ -1717,13 +1717,13 @@ public class GamePlayer : MonoBehaviour
 					StartCoroutine(FlashShield(0.1f));
 				}
 
-				if (this.m_PlayerUpdateTimeMultiplier < 2f)
+				if (this.m_PlayerUpdateTimeMultiplier < GameConstants.PowerupMaxSpeed)
 				{
 					this.m_PlayerUpdateTimeMultiplier += 0.6f * Time.deltaTime;
 					
-					if (this.m_PlayerUpdateTimeMultiplier > 2f)
+					if (this.m_PlayerUpdateTimeMultiplier > GameConstants.PowerupMaxSpeed)
 					{
-						this.m_PlayerUpdateTimeMultiplier = 2f;
+						this.m_PlayerUpdateTimeMultiplier = GameConstants.PowerupMaxSpeed;
 					}
 				}
 			}
@@ -1742,13 +1742,13 @@ public class GamePlayer : MonoBehaviour
 			{
 				powerupOccurring = true;
 
-				if (this.m_PlayerUpdateTimeMultiplier < 2f)
+				if (this.m_PlayerUpdateTimeMultiplier < GameConstants.PowerupMaxSpeed)
 				{
 					this.m_PlayerUpdateTimeMultiplier += 0.6f * Time.deltaTime;
 					
-					if (this.m_PlayerUpdateTimeMultiplier > 2f)
+					if (this.m_PlayerUpdateTimeMultiplier > GameConstants.PowerupMaxSpeed)
 					{
-						this.m_PlayerUpdateTimeMultiplier = 2f;
+						this.m_PlayerUpdateTimeMultiplier = GameConstants.PowerupMaxSpeed;
 					}
 				}
 				

@@ -287,7 +287,7 @@ public class Mission
             AVMsgBox.Show("Completed All Missions", "Would You Like to Complete Last 10 Again?", AVMsgBoxType.YES_NO,
                     (response) =>
                     {
-                        if ((int)response == 0)
+                        if (response == AVMsgBoxResponse.YES)
                         {
                             CurrentMissionIndex = MissionSets.Length - 10;
                             PlayerData.SetIntSecure("CurrentMissionIndex", CurrentMissionIndex);

@@ -314,22 +314,20 @@ public class PlayerData {
         }
         get
         {
-            float val = PlayerPrefs.GetFloat("Sensitivity", 0.5f);
-
-            return val;
+            return PlayerPrefs.GetFloat("Sensitivity", DefaultSensitivity);
         }
     }
 
     public static float Music
     {
         set { PlayerPrefs.SetFloat("Music", value); }
-        get { return PlayerPrefs.GetFloat("Music", 1f); }
+        get { return PlayerPrefs.GetFloat("Music", DefaultMusicLevel); }
     }
 
     public static float Sound
     {
         set { PlayerPrefs.SetFloat("Sound", value); }
-        get { return PlayerPrefs.GetFloat("Sound", 1f); }
+        get { return PlayerPrefs.GetFloat("Sound", DefaultSoundLevel); }
     }
 
     public static int Tutorial

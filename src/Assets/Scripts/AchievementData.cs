@@ -503,9 +503,9 @@ public class AchievementData
 	{
 		int acheivementsFinished = 0;
 		
-		foreach(Achievement a in Achievements)
+		foreach(Achievement achievement in Achievements)
 		{
-			if(a.Progress >= a.Goal)
+			if(achievement.Progress >= achievement.Goal)
 			{
 				acheivementsFinished++;
 			}

@@ -472,8 +472,7 @@ public class MenuPlay : IMenu
 				else
 				{
 					NGUITools.SetActive(AchievementIcon.gameObject, true);
-					string iconName = (type != NotificationType.Mission) ? "achievement-icon2" : "mission-icon";
-					AchievementIcon.spriteName = iconName;
+					AchievementIcon.spriteName = (type != NotificationType.Mission) ? "achievement-icon2" : "mission-icon";
 					AchievementIcon.MakePixelPerfect();
 					AchievementIcon.transform.localScale *= 0.5f;
 				}
@@ -524,10 +523,10 @@ public class MenuPlay : IMenu
 		Vector3 vecUp = new Vector3(0f, 150f, 0f);
 		Vector3 vecLeft = new Vector3(-150f, 0f, 0f);
 		Vector3 vecRight = new Vector3(150f, 0f, 0f);
-		UITweener[] componentsInChildren = PrimaryTutorialSprite.GetComponentsInChildren<UITweener>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		UITweener[] tutorialTweens = PrimaryTutorialSprite.GetComponentsInChildren<UITweener>();
+		for (int i = 0; i < tutorialTweens.Length; i++)
 		{
-			UITweener tween = componentsInChildren[i];
+			UITweener tween = tutorialTweens[i];
 			tween.Reset();
 			tween.StopAllCoroutines();
 		}
@@ -682,8 +681,8 @@ public class MenuPlay : IMenu
 			if (m_ChavPanelShowing)
 			{
 				m_ChavPanelShowing = false;
-				TweenPosition posTween2 = TweenPosition.Begin(PunkPanelObject, 0.5f, new Vector3(-100f, -360f, 0f));
-				posTween2.method = UITweener.Method.EaseInOut;
+				TweenPosition posTween = TweenPosition.Begin(PunkPanelObject, 0.5f, new Vector3(-100f, -360f, 0f));
+				posTween.method = UITweener.Method.EaseInOut;
 			}
 		}
 		if (GameData.ResurrectionCooldownLeft > 0f || GameData.ResurrectionTimeLeft > 0f)

@@ -246,8 +246,8 @@ public class MenuPlay : IMenu
 		ChavsBashed = 0;
 		AchievementPanelObject.transform.localPosition = new Vector3(0f, 42f, 0f);
 		tweening = false;
-		TweenPosition.Begin(AchievementPanelObject, 0.5f, new Vector3(0f, 42f, 0f));
-		TweenPosition.Begin(DistancePanelObject, 0.5f, new Vector3(-100f, -270f, 0f));
+		TweenPosition.Begin(AchievementPanelObject, POSITION_TWEEN_TIME, new Vector3(0f, 42f, 0f));
+		TweenPosition.Begin(DistancePanelObject, POSITION_TWEEN_TIME, new Vector3(-100f, -270f, 0f));
 		m_DistanceShown = false;
 		if (GameData.GameState == GameState.Playing)
 		{
@@ -358,7 +358,7 @@ public class MenuPlay : IMenu
 
 	public void UpdateMultiplierBar(bool animated)
 	{
-		float y = 370f * GameData.MultiplierHeight;
+		float y = MULTIPLIER_HEIGHT_SCALE * GameData.MultiplierHeight;
 		if (y <= 0f)
 		{
 			y = 0.01f;
@@ -482,10 +482,10 @@ public class MenuPlay : IMenu
 				AchievementTitleLabel.text = title;
 				AchievementSubTitleLabel.text = message;
 			}
-			TweenPosition posTween = TweenPosition.Begin(AchievementPanelObject, 0.5f, new Vector3(0f, -42f, 0f));
+			TweenPosition posTween = TweenPosition.Begin(AchievementPanelObject, POSITION_TWEEN_TIME, new Vector3(0f, -42f, 0f));
 			posTween.method = UITweener.Method.EaseInOut;
 			yield return new WaitForSeconds(3.5f);
-			posTween = TweenPosition.Begin(AchievementPanelObject, 0.5f, new Vector3(0f, 42f, 0f));
+			posTween = TweenPosition.Begin(AchievementPanelObject, POSITION_TWEEN_TIME, new Vector3(0f, 42f, 0f));
 			posTween.method = UITweener.Method.EaseInOut;
 			yield return new WaitForSeconds(0.5f);
 			tweening = false;
@@ -496,9 +496,9 @@ public class MenuPlay : IMenu
 	{
 		m_DistanceShown = true;
 		DistancePanelLabel.text = distance.ToString("N0") + "m";
-		TweenPosition posTween = TweenPosition.Begin(DistancePanelObject, 0.5f, new Vector3(100f, -270f, 0f));
+		TweenPosition posTween = TweenPosition.Begin(DistancePanelObject, POSITION_TWEEN_TIME, new Vector3(100f, -270f, 0f));
 		yield return new WaitForSeconds(3.5f);
-		posTween = TweenPosition.Begin(DistancePanelObject, 0.5f, new Vector3(-100f, -270f, 0f));
+		posTween = TweenPosition.Begin(DistancePanelObject, POSITION_TWEEN_TIME, new Vector3(-100f, -270f, 0f));
 		posTween.method = UITweener.Method.EaseInOut;
 		yield return new WaitForSeconds(0.5f);
 		m_DistanceShown = false;
@@ -540,12 +540,12 @@ public class MenuPlay : IMenu
 		StartCoroutine(ShowArrow(PrimaryTutorialSprite, "tut-uparrow", 400, vecUp, vecDown, 180f));
 		StartCoroutine(ShowArrow(PrimaryTutorialSprite, "tut-uparrow", 450, vecUp, vecDown, 180f));
 		StartCoroutine(ShowArrow(PrimaryTutorialSprite, "tut-uparrow", 500, vecUp, vecDown, 180f));
-		StartCoroutine(ShowTutorialText(PrimaryTutorialSprite, "tut-desktop-leftright", new Vector3(0f, 0f, 0f), 550, 3f));
+		StartCoroutine(ShowTutorialText(PrimaryTutorialSprite, "tut-desktop-leftright", new Vector3(0f, 0f, 0f), TutorialData.DISTANCE_TURNING, 3f));
 		StartCoroutine(ShowArrow(PrimaryTutorialSprite, "tut-uparrow", 600, vecRight, vecLeft, 90f));
 		StartCoroutine(ShowArrow(PrimaryTutorialSprite, "tut-uparrow", 650, vecLeft, vecRight, 270f));
 		StartCoroutine(ShowArrow(PrimaryTutorialSprite, "tut-uparrow", 700, vecRight, vecLeft, 90f));
-		StartCoroutine(ShowTutorialText(PrimaryTutorialSprite, "tut-desktop-tiltkeys", new Vector3(0f, 70f, 0f), 725, 2.5f, 0f, true));
-		StartCoroutine(ShowTutorialText(SecondaryTutorialSprite, "tut-desktop-narrow", new Vector3(0f, -50f, 0f), 725, 2.5f));
+		StartCoroutine(ShowTutorialText(PrimaryTutorialSprite, "tut-desktop-tiltkeys", new Vector3(0f, 70f, 0f), TutorialData.DISTANCE_TILTING, 2.5f, 0f, true));
+		StartCoroutine(ShowTutorialText(SecondaryTutorialSprite, "tut-desktop-narrow", new Vector3(0f, -50f, 0f), TutorialData.DISTANCE_TILTING, 2.5f));
 		StartCoroutine(ShowTutorialText(PrimaryTutorialSprite, "tut-scoremultiplier", new Vector3(0f, -50f, 0f), TutorialData.DISTANCE_SCORE_MULTIPLIER, 4f));
 		StartCoroutine(ShowTutorialText(SecondaryTutorialSprite, "tut-scoremultiplier-arrow", new Vector3(-120f, 110f, 0f), TutorialData.DISTANCE_SCORE_MULTIPLIER, 4f));
 	}
@@ -654,7 +654,7 @@ public class MenuPlay : IMenu
 		{
 			ScoreLabel.text = s;
 		}
-		if (!m_DistanceShown && GameData.DistanceThisRun % 250 == 0 && GameData.DistanceThisRun != 0)
+		if (!m_DistanceShown && GameData.DistanceThisRun % GameConstants.DistanceToDisplayCounter == 0 && GameData.DistanceThisRun != 0)
 		{
 			StartCoroutine(ShowDistanceASync(GameData.DistanceThisRun));
 		}
@@ -671,7 +671,7 @@ public class MenuPlay : IMenu
 			if (!m_ChavPanelShowing)
 			{
 				m_ChavPanelShowing = true;
-				TweenPosition posTween = TweenPosition.Begin(PunkPanelObject, 0.5f, new Vector3(100f, -360f, 0f));
+				TweenPosition posTween = TweenPosition.Begin(PunkPanelObject, POSITION_TWEEN_TIME, new Vector3(100f, -360f, 0f));
 				posTween.method = UITweener.Method.EaseInOut;
 			}
 		}
@@ -681,7 +681,7 @@ public class MenuPlay : IMenu
 			if (m_ChavPanelShowing)
 			{
 				m_ChavPanelShowing = false;
-				TweenPosition posTween = TweenPosition.Begin(PunkPanelObject, 0.5f, new Vector3(-100f, -360f, 0f));
+				TweenPosition posTween = TweenPosition.Begin(PunkPanelObject, POSITION_TWEEN_TIME, new Vector3(-100f, -360f, 0f));
 				posTween.method = UITweener.Method.EaseInOut;
 			}
 		}

@@ -566,7 +566,7 @@ public class MenuDeath : IMenu
     {
         SocialTabCloseButton.gameObject.SetActive(true);
 
-        yield return new WaitForSeconds(CharacterSelectHeight);
+        yield return new WaitForSeconds(0.05f);
 
         SocialTabOpenButton.gameObject.SetActive(false);
 		
@@ -584,7 +584,7 @@ public class MenuDeath : IMenu
     {
         SocialTabOpenButton.gameObject.SetActive(true);
 
-        yield return new WaitForSeconds(CharacterSelectHeight);
+        yield return new WaitForSeconds(0.05f);
 
         SocialTabCloseButton.gameObject.SetActive(false);
 

@@ -486,9 +486,9 @@ public class MenuStore : IMenu
     private void UpdateMultiCoinsProduct()
     {
         GameData.TripleValueLevel = PlayerData.TripleValue;
-        int magnetLevel = PlayerData.TripleValue;
-        MultiCoinProduct.SetPrice(PlayerData.TripleValuePrices[magnetLevel]);
-        switch (magnetLevel)
+        int tripleValueLevel = PlayerData.TripleValue;
+        MultiCoinProduct.SetPrice(PlayerData.TripleValuePrices[tripleValueLevel]);
+        switch (tripleValueLevel)
         {
             case 0:
                 MultiCoinProduct.DescriptionLabel.text = "Adds double value coins\nafter 2,000m."; break;
@@ -513,7 +513,7 @@ public class MenuStore : IMenu
             case 10:
                 MultiCoinProduct.DescriptionLabel.text = "Adds triple value coins\nafter 1,000m."; break;
         }
-        MultiCoinProduct.SetLevel(magnetLevel);
+        MultiCoinProduct.SetLevel(tripleValueLevel);
     }
 
     private void UpdateConsumables()

@@ -425,14 +425,14 @@ public class MenuMoreCoins : IMenu
 		GemPack4Button.ButtonHandler.onTouchUpInside += GemPack4ButtonOnClick;
 		ScrollPanel.onChange += delegate
 		{
-			if (ScrollPanel.transform.position.y < 0.84f)
+			if (ScrollPanel.transform.position.y < TopArrowTransformCutoff)
 			{
 				TopArrow.SetActive(false);
 			}
 			else
 			{
 				TopArrow.SetActive(true);
-				if (ScrollPanel.transform.position.y > 1.8f)
+				if (ScrollPanel.transform.position.y > BottomArrowTransformCutoff)
 				{
 					BottomArrow.SetActive(false);
 				}

@@ -30,7 +30,7 @@ public class MenuMysteryBox : IMenu
 	public AudioSource mysteryAudio;
 	
 	private bool isWaitingForComplete;
-	private double lastCompleteTime;
+	private double waitStartTime;
 	private float completeTime;
 	
 	public MysterySpreadsheet mysterySheet;
@@ -39,8 +39,8 @@ public class MenuMysteryBox : IMenu
 	public GameObject ScaleParent;
 	public Animation ballObject;
 	public ScaleUp sparkle;
-	private float timeSinceStart;
-	private float timeSinceLastBought;
+	private float startTime;
+	private float lastBoughtTime;
 	private float averageTimeBought;
 	private int boxesBought;
 	
@@ -78,8 +78,8 @@ public class MenuMysteryBox : IMenu
 	
 	void Start()
 	{
-		this.timeSinceStart = Time.time;
-		this.timeSinceLastBought = Time.time;
+		this.startTime = Time.time;
+		this.lastBoughtTime = Time.time;
 		closeScreen.onTouchUpInside += CloseClick;
 		tokenButton.onTouchUpInside += TokenClick;
 		
@@ -96,7 +96,7 @@ public class MenuMysteryBox : IMenu
 			{
 				GoogleAnalytics.Instance.LogEvent("MysteryBox", "Average Frequency Bought", string.Empty, (long)averageTimeBought);
 			}
-			GoogleAnalytics.Instance.LogEvent("MysteryBox", "Bought Amount", string.Empty, (long)boxesBought);
+			GoogleAnalytics.Instance.LogEvent("MysteryBox", "Bought Amount", string.Empty, boxesBought);
 			this.boxesBought = 0;
 		}
 	}
@@ -118,14 +118,14 @@ public class MenuMysteryBox : IMenu
 		{
 			if (isDoubleBalls == true)
 			{
-				if (Time.time - lastCompleteTime > 1.9f && mysteryAudio.isPlaying == false)
+				if (Time.time - waitStartTime > 1.9f && mysteryAudio.isPlaying == false)
 				{
 					PlaySparkleSound();
 				}
 			}
 			else
 			{
-				if (Time.time - lastCompleteTime > 2.5f && mysteryAudio.isPlaying == false)
+				if (Time.time - waitStartTime > 2.5f && mysteryAudio.isPlaying == false)
 				{
 					this.mysteryAudio.Play();
 					this.mysteryAudio.pitch = 1.2f;
@@ -140,7 +140,7 @@ public class MenuMysteryBox : IMenu
 				CompletedAnimation();
 				isWaitingForComplete = false;
 			}
-			else if (Time.time - lastCompleteTime > completeTime)
+			else if (Time.time - waitStartTime > completeTime)
 			{
 				this.mysteryAudio.Stop();
 				PlaySparkleSound();
@@ -157,7 +157,7 @@ public class MenuMysteryBox : IMenu
 	public void StartWait(float waitTime)
 	{
 		completeTime = waitTime;
-		lastCompleteTime = Time.time;
+		waitStartTime = Time.time;
 		isWaitingForComplete = true;
 	}
 	
@@ -577,16 +577,16 @@ public class MenuMysteryBox : IMenu
 		
 		//Analytics
 		//Average time the player buys the box frequently
-		if ((Time.time - this.timeSinceLastBought) < (60*60*12))
+		if ((Time.time - this.lastBoughtTime) < (60*60*12))
 		{
-			this.averageTimeBought = ((this.averageTimeBought + ((float)(Time.time - (float)this.timeSinceLastBought))) / 2f);
+			this.averageTimeBought = ((this.averageTimeBought + (Time.time - this.lastBoughtTime)) / 2f);
 		}
-		this.timeSinceLastBought = Time.time;
+		this.lastBoughtTime = Time.time;
 		
 		//Time to buy first box
 		if (PlayerPrefs.GetInt("HasBoughtMysteryToken") == 0)
 		{
-			GoogleAnalytics.Instance.LogEvent("MysteryBox", "Time Since Bought First", string.Empty, (long)(Time.time - (float)this.timeSinceStart));
+			GoogleAnalytics.Instance.LogEvent("MysteryBox", "Time Since Bought First", string.Empty, (long)(Time.time - this.startTime));
 		}
 		PlayerPrefs.SetInt("HasBoughtMysteryToken", 1);
 		PlayerPrefs.Save();

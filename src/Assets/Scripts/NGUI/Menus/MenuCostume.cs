@@ -125,10 +125,10 @@ public class MenuCostume : IMenu
 	{
 		for (int i = OrderedCharacters.Length - SelectionDots.Count; i > 0; i--)
 		{
-			GameObject obj = Instantiate(SelectionDots[0].gameObject) as GameObject;
-			obj.transform.parent = SelectionDots[0].transform.parent;
-			obj.transform.localScale = SelectionDots[0].transform.localScale;
-			SelectionDots.Add(obj.GetComponent<UISprite>());
+			GameObject dot = Instantiate(SelectionDots[0].gameObject) as GameObject;
+			dot.transform.parent = SelectionDots[0].transform.parent;
+			dot.transform.localScale = SelectionDots[0].transform.localScale;
+			SelectionDots.Add(dot.GetComponent<UISprite>());
 		}
 		
 		for (int i = 0; i < SelectionDots.Count; i++)
@@ -559,8 +559,7 @@ public class MenuCostume : IMenu
 	
 	public static GameObject CreateCharacterObject(string charName)
 	{
-		GameObject obj = (GameObject)Instantiate(Resources.Load("Costumes/" + charName));
-		return obj;
+		return (GameObject)Instantiate(Resources.Load("Costumes/" + charName));
 	}
 	
 	public static void DestroyCharacterObject(GameObject charObject)

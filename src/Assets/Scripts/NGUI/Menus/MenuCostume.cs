@@ -623,7 +623,7 @@ public class MenuCostume : IMenu
 				NGUITools.SetActive(skinA, true);
 			
 			SetCharacterTick(skinIDA);
-			skinA.transform.localPosition = new Vector3(-190f, CharacterSelectHeight, 1f);
+			skinA.transform.localPosition = new Vector3(-CharacterSelectDistance, CharacterSelectHeight, 1f);
 			skinA.transform.localScale = new Vector3(CharacterSelectSmallSize, CharacterSelectSmallSize, CharacterSelectSmallSize);
 		}
 		
@@ -653,7 +653,7 @@ public class MenuCostume : IMenu
 				NGUITools.SetActive(skinD, true);
 			
 			SetCharacterTick(skinIDD);
-			skinD.transform.localPosition = new Vector3(left ? CharacterSelectDistance : -190f, CharacterSelectHeight, 1f);
+			skinD.transform.localPosition = new Vector3(left ? CharacterSelectDistance : -CharacterSelectDistance, CharacterSelectHeight, 1f);
 			skinD.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
 		}
 
@@ -834,7 +834,7 @@ public class MenuCostume : IMenu
 				{
 					float skinBScale = Mathf.Lerp(CharacterSelectLargeSize, CharacterSelectSmallSize, t);
 					skinB.transform.localScale = new Vector3(skinBScale, skinBScale, skinBScale);
-					float skinBXPos = Mathf.Lerp(0.01f, -190f, t);
+					float skinBXPos = Mathf.Lerp(0.01f, -CharacterSelectDistance, t);
 					skinB.transform.localPosition = new Vector3(skinBXPos, CharacterSelectHeight, 1f);
 				}
 				if (skinC != null)
@@ -857,7 +857,7 @@ public class MenuCostume : IMenu
 				{
 					float skinAScale = Mathf.Lerp(CharacterSelectSmallSize, CharacterSelectLargeSize, t);
 					skinA.transform.localScale = new Vector3(skinAScale, skinAScale, skinAScale);
-					float skinAXPos = Mathf.Lerp(-190f, 0f, t);
+					float skinAXPos = Mathf.Lerp(-CharacterSelectDistance, 0f, t);
 					skinA.transform.localPosition = new Vector3(skinAXPos, CharacterSelectHeight, -100f);
 				}
 				if (skinB != null)
@@ -892,7 +892,7 @@ public class MenuCostume : IMenu
 			if (skinB != null)
 			{
 				skinB.transform.localScale = new Vector3(CharacterSelectSmallSize, CharacterSelectSmallSize, CharacterSelectSmallSize);
-				skinB.transform.localPosition = new Vector3(-190f, CharacterSelectHeight, 1f);
+				skinB.transform.localPosition = new Vector3(-CharacterSelectDistance, CharacterSelectHeight, 1f);
 			}
 			if (skinC != null)
 			{

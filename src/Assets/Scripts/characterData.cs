@@ -69,7 +69,7 @@ public class GranRunCharacters {
 
 				SetActiveRecursively(ObjectData, true);
 
-				UnlockedSprite = ((Component)ObjectData.transform.FindChild("charBoughtSprite")).GetComponent<UISprite>();
+				UnlockedSprite = ObjectData.transform.FindChild("charBoughtSprite").GetComponent<UISprite>();
 			}
 			return  ObjectData;
 		}
@@ -191,19 +191,19 @@ public class GranRunCharacters {
 		}
 		else if(characterPrefab == GranWonder.characterName)
 		{
-			return 5000;
+			return PlayerData.SkinBPrice;
 		}
 		else if(characterPrefab == GranZombie.characterName)
 		{
-			return 7500;
+			return PlayerData.SkinCPrice;
 		}
 		else if(characterPrefab == GranHippy.characterName)
 		{
-			return 10000;
+			return PlayerData.SkinDPrice;
 		}
 		else if(characterPrefab == GranBanana.characterName)
 		{
-			return 12500;
+			return PlayerData.SkinEPrice;
 		}
 		else if(characterPrefab == GranDino.characterName)
 		{
@@ -215,15 +215,15 @@ public class GranRunCharacters {
 		}
 		else if(characterPrefab == GranPanda.characterName)
 		{
-			return 15000;
+			return PlayerData.SkinHPrice;
 		}
 		else if(characterPrefab == GranGirl.characterName)
 		{
-			return 17500;
+			return PlayerData.SkinIPrice;
 		}
 		else if(characterPrefab == GranNinja.characterName)
 		{
-			return 20000;
+			return PlayerData.SkinJPrice;
 		}
 		else if(characterPrefab == GranXmas.characterName)
 		{
@@ -231,15 +231,15 @@ public class GranRunCharacters {
 		}
 		else if(characterPrefab == GranBarbarian.characterName)
 		{
-			return 2500;
+			return PlayerData.SkinBarbarianPrice;
 		}
 		else if(characterPrefab == CaptainCuddles.characterName)
 		{
-			return 25000;
+			return PlayerData.SkinCaptainCuddlesPrice;
 		}
 		else if(characterPrefab == ArabPrince.characterName)
 		{
-			return 30000;
+			return PlayerData.SkinArabPrincePrice;
 		}
 		else if(characterPrefab == Snowman.characterName)
 		{
@@ -247,51 +247,51 @@ public class GranRunCharacters {
 		}
 		else if(characterPrefab == Gingerbreadman.characterName)
 		{
-			return 5000;
+			return PlayerData.SkinGingerbreadManPrice;
 		}
 		else if(characterPrefab == Cupid.characterName)
 		{
-			return 75000;
+			return PlayerData.SkinCupidPrice;
 		}
 		else if(characterPrefab == EasterBunny.characterName)
 		{
-			return 75000;
+			return PlayerData.SkinEasterBunnyPrice;
 		}
 		else if(characterPrefab == Footballer.characterName)
 		{
-			return 75000;
+			return PlayerData.SkinFootballerPrice;
 		}
 		else if(characterPrefab == India.characterName)
 		{
-			return 75000;
+			return PlayerData.SkinIndiaPrice;
 		}
 		else if(characterPrefab == Alien.characterName)
 		{
-			return 75000;
+			return PlayerData.SkinAlienPrice;
 		}
 		else if(characterPrefab == JudoGirl.characterName)
 		{
-			return 75000;
+			return PlayerData.SkinJudoGirlPrice;
 		}
 		else if(characterPrefab == HotDogGuy.characterName)
 		{
-			return 75000;
+			return PlayerData.SkinHotDogGuyPrice;
 		}
 		else if(characterPrefab == GoKarter.characterName)
 		{
-			return 75000;
+			return PlayerData.SkinGoKarterPrice;
 		}
 		else if(characterPrefab == Skeleton.characterName)
 		{
-			return 75000;
+			return PlayerData.SkinSkeletonPrice;
 		}
 		else if(characterPrefab == Cricket.characterName)
 		{
-			return 100000;
+			return PlayerData.SkinCricketPrice;
 		}
 		else if(characterPrefab == Slumboy.characterName)
 		{
-			return 75000;
+			return PlayerData.SkinSlumboyPrice;
 		}
 		
 		return 0;

@@ -26,7 +26,7 @@ public class MenuOfferWall : IMenu
     public UITable ScrollTable;
     public AudioSource musicSource;
     public GameObject ScrollAnimatorParent;
-    private GameObject videoAdTable;
+    private GameObject videoAdButtonObject;
     public GameObject RandomOfferTilePrefab;
     public GameObject GemOfferTilePrefab;
     public GameObject CoinOfferTilePrefab;
@@ -76,8 +76,8 @@ public class MenuOfferWall : IMenu
 
         UIPanel panel = ScrollPanel.GetComponent<UIPanel>();
         Vector4 clip = panel.clipRange;
-        clip.w = (float)750f;
-        clip.y = (float)25f;
+        clip.w = 750f;
+        clip.y = 25f;
 
         Vector3 pos = ScrollPanel.transform.position;
         pos.y = 0;
@@ -341,7 +341,7 @@ public class MenuOfferWall : IMenu
 
         if (isVideo)
         {
-            videoAdTable = buttonObject;
+            videoAdButtonObject = buttonObject;
         }
 
         buttonObject.transform.parent = ScrollTable.transform;

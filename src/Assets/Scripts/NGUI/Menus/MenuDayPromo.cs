@@ -496,8 +496,8 @@ public class MenuDayPromo : IMenu
             Vector3 positionOffsetA = Vector3.one;
             Vector3 positionOffsetB = Vector3.one;
 
-            Vector3 velocityA = new Vector3(150f, 250f, 0f);
-            Vector3 velocityB = new Vector3(200f, 150f, 0f);
+            Vector3 velocityB = new Vector3(150f, 250f, 0f);
+            Vector3 velocityA = new Vector3(200f, 150f, 0f);
 
             Vector3 gravity = new Vector3(0f, -1750f, 0f);
 
@@ -505,11 +505,11 @@ public class MenuDayPromo : IMenu
 
             while (positionOffsetA.y > -1000f)
             {
-                positionOffsetA += velocityB * Time.deltaTime;
-                velocityB += gravity * Time.deltaTime;
-
-                positionOffsetB += velocityA * Time.deltaTime;
+                positionOffsetA += velocityA * Time.deltaTime;
                 velocityA += gravity * Time.deltaTime;
+
+                positionOffsetB += velocityB * Time.deltaTime;
+                velocityB += gravity * Time.deltaTime;
 
                 LabelTags[0].transform.localPosition = startingPositions[0] + positionOffsetA;
                 LabelTags[1].transform.localPosition = startingPositions[1] + positionOffsetB;

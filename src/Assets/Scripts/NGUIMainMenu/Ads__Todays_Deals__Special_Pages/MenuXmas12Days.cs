@@ -417,8 +417,8 @@ public class MenuXmas12Days : IMenu
 
         Vector3 positionOffsetA = Vector3.one;
         Vector3 positionOffsetB = Vector3.one;
-        Vector3 velocityA = new Vector3(150, 250, 0);
-        Vector3 velocityB = new Vector3(200, 150, 0);
+        Vector3 velocityB = new Vector3(150, 250, 0);
+        Vector3 velocityA = new Vector3(200, 150, 0);
         Vector3 gravity = new Vector3(0, -1750, 0);
 
         Vector3[] startingPositions =
@@ -426,11 +426,11 @@ public class MenuXmas12Days : IMenu
 
         while (positionOffsetA.y > -1000)
         {
-            positionOffsetA += velocityB * Time.deltaTime;
-            velocityB += gravity * Time.deltaTime;
-
-            positionOffsetB += velocityA * Time.deltaTime;
+            positionOffsetA += velocityA * Time.deltaTime;
             velocityA += gravity * Time.deltaTime;
+
+            positionOffsetB += velocityB * Time.deltaTime;
+            velocityB += gravity * Time.deltaTime;
 
             LabelTags[0].transform.localPosition = startingPositions[0] + positionOffsetA;
             LabelTags[1].transform.localPosition = startingPositions[1] + positionOffsetB;

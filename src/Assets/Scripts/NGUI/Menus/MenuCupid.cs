@@ -328,7 +328,7 @@ public class MenuCupid : IMenu
 		TweenPosition.Begin(CupidObject, FADE_OUT_TIME, new Vector3(0f, -50f, CupidObject.transform.localPosition.z)).method = UITweener.Method.EaseInOut;
 		TweenScale.Begin(CupidObject, FADE_OUT_TIME, new Vector3(1200f, 1200f, 1200f));
 		
-		yield return new WaitForSeconds(0.4f + 0.2f);
+		yield return new WaitForSeconds(FADE_OUT_TIME + 0.2f);
 		
 		UnlockedCostumeLabel.gameObject.SetActive(true);
 		UnlockedCostumeLabel.alpha = 0f;

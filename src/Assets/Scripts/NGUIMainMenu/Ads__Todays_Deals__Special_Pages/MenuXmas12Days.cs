@@ -300,32 +300,32 @@ public class MenuXmas12Days : IMenu
 
     private IEnumerator FinalReward()
     {
-        TweenAlpha.Begin(BuyNowButtonHandler.gameObject, 0.4f, 0);
+        TweenAlpha.Begin(BuyNowButtonHandler.gameObject, FADE_OUT_TIME, 0);
 
-        yield return new WaitForSeconds(0.4f);
+        yield return new WaitForSeconds(FADE_OUT_TIME);
 
         BuyNowButtonHandler.gameObject.SetActive(false);
 
         StartCoroutine(LabelTagsFall());
 
-        yield return new WaitForSeconds(0.4f);
+        yield return new WaitForSeconds(FADE_OUT_TIME);
 
         for (int i = DayLabels.Length - 1; i >= 8; --i)
         {
             StartCoroutine(FadeOutStamp(i));
-            yield return new WaitForSeconds(0.05f);
+            yield return new WaitForSeconds(QUICK_FADE_OUT_TIME);
         }
 
         for (int i = 4; i < 8; ++i)
         {
             StartCoroutine(FadeOutStamp(i));
-            yield return new WaitForSeconds(0.05f);
+            yield return new WaitForSeconds(QUICK_FADE_OUT_TIME);
         }
 
         for (int i = 3; i >= 0; --i)
         {
             StartCoroutine(FadeOutStamp(i));
-            yield return new WaitForSeconds(0.05f);
+            yield return new WaitForSeconds(QUICK_FADE_OUT_TIME);
         }
 
         for (int i = 0; i < DaysRemainingTextPieces.Length; ++i)
@@ -335,14 +335,14 @@ public class MenuXmas12Days : IMenu
 
         TweenAlpha.Begin(DaysRemainingLabel.gameObject, FADE_OUT_TIME, 0);
 
-        yield return new WaitForSeconds(0.4f);
+        yield return new WaitForSeconds(FADE_OUT_TIME);
 
         TweenPosition.Begin(
             SnowmanObject, 
             FADE_OUT_TIME, 
             new Vector3(0, -50, SnowmanObject.transform.localPosition.z)).method = UITweener.Method.EaseInOut;
 
-        TweenScale.Begin(SnowmanObject, 0.4f, new Vector3(1200, 1200, 1200));
+        TweenScale.Begin(SnowmanObject, FADE_OUT_TIME, new Vector3(1200, 1200, 1200));
 
         yield return new WaitForSeconds(0.6f);
 

@@ -25,7 +25,7 @@ public class MenuResurrection : IMenu
 	private bool m_Showing;
 	private bool m_Paused;
 	
-	private GamePlayer yourMother;
+	private GamePlayer m_GamePlayer;
 	#endregion
 	
 	#region Setup
@@ -34,7 +34,7 @@ public class MenuResurrection : IMenu
 	{
 		ButtonSaveMe.onTouchUpInside += new BtnEventHandle(ButtonSaveMeOnClick);
 
-		yourMother = (GamePlayer)FindObjectOfType(typeof(GamePlayer));
+		m_GamePlayer = (GamePlayer)FindObjectOfType(typeof(GamePlayer));
 
 		AVInAppUnity.Instance.PurchaseFailedHandle += OnPurchaseFailed;
 
@@ -63,7 +63,7 @@ public class MenuResurrection : IMenu
 		{
 			m_Showing = false;
 			GameData.BoughtResurrectionsThisRun++;
-			yourMother.OnMenuResurrect();
+			m_GamePlayer.OnMenuResurrect();
 			AVAdwhirlManager.Instance.HideAdvert();
 			NMenuManager.Manager.PopMenu();
 			
@@ -81,7 +81,7 @@ public class MenuResurrection : IMenu
 		{
 			m_Showing = false;
 			GameData.BoughtResurrectionsThisRun++;
-			yourMother.OnMenuResurrect();
+			m_GamePlayer.OnMenuResurrect();
 			AVAdwhirlManager.Instance.HideAdvert();
 			NMenuManager.Manager.PopMenu();
 			
@@ -182,7 +182,7 @@ public class MenuResurrection : IMenu
 			GameData.GemsToSpend = PlayerData.Gems;
 			m_Showing = false;
 			GameData.BoughtResurrectionsThisRun++;
-			yourMother.OnMenuResurrect();
+			m_GamePlayer.OnMenuResurrect();
 			AVAdwhirlManager.Instance.HideAdvert();
 			NMenuManager.Manager.PopMenu();
 		}
@@ -288,7 +288,7 @@ public class MenuResurrection : IMenu
 			StartCoroutine(AnimatedHide(
 					() => {
 						NMenuManager.Manager.PopMenu();
-						yourMother.SendToDeathMenu();
+						m_GamePlayer.SendToDeathMenu();
 					}));
 		}
 	}

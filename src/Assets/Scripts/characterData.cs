@@ -191,19 +191,19 @@ public class GranRunCharacters {
 		}
 		else if(characterPrefab == GranWonder.characterName)
 		{
-			return PlayerData.SkinBPrice;
+			return 5000;
 		}
 		else if(characterPrefab == GranZombie.characterName)
 		{
-			return PlayerData.SkinCPrice;
+			return 7500;
 		}
 		else if(characterPrefab == GranHippy.characterName)
 		{
-			return PlayerData.SkinDPrice;
+			return 10000;
 		}
 		else if(characterPrefab == GranBanana.characterName)
 		{
-			return PlayerData.SkinEPrice;
+			return 12500;
 		}
 		else if(characterPrefab == GranDino.characterName)
 		{
@@ -215,15 +215,15 @@ public class GranRunCharacters {
 		}
 		else if(characterPrefab == GranPanda.characterName)
 		{
-			return PlayerData.SkinHPrice;
+			return 15000;
 		}
 		else if(characterPrefab == GranGirl.characterName)
 		{
-			return PlayerData.SkinIPrice;
+			return 17500;
 		}
 		else if(characterPrefab == GranNinja.characterName)
 		{
-			return PlayerData.SkinJPrice;
+			return 20000;
 		}
 		else if(characterPrefab == GranXmas.characterName)
 		{
@@ -231,15 +231,15 @@ public class GranRunCharacters {
 		}
 		else if(characterPrefab == GranBarbarian.characterName)
 		{
-			return PlayerData.SkinBarbarianPrice;
+			return 2500;
 		}
 		else if(characterPrefab == CaptainCuddles.characterName)
 		{
-			return PlayerData.SkinCaptainCuddlesPrice;
+			return 25000;
 		}
 		else if(characterPrefab == ArabPrince.characterName)
 		{
-			return PlayerData.SkinArabPrincePrice;
+			return 30000;
 		}
 		else if(characterPrefab == Snowman.characterName)
 		{
@@ -247,51 +247,51 @@ public class GranRunCharacters {
 		}
 		else if(characterPrefab == Gingerbreadman.characterName)
 		{
-			return PlayerData.SkinGingerbreadManPrice;
+			return 5000;
 		}
 		else if(characterPrefab == Cupid.characterName)
 		{
-			return PlayerData.SkinCupidPrice;
+			return 75000;
 		}
 		else if(characterPrefab == EasterBunny.characterName)
 		{
-			return PlayerData.SkinEasterBunnyPrice;
+			return 75000;
 		}
 		else if(characterPrefab == Footballer.characterName)
 		{
-			return PlayerData.SkinFootballerPrice;
+			return 75000;
 		}
 		else if(characterPrefab == India.characterName)
 		{
-			return PlayerData.SkinIndiaPrice;
+			return 75000;
 		}
 		else if(characterPrefab == Alien.characterName)
 		{
-			return PlayerData.SkinAlienPrice;
+			return 75000;
 		}
 		else if(characterPrefab == JudoGirl.characterName)
 		{
-			return PlayerData.SkinJudoGirlPrice;
+			return 75000;
 		}
 		else if(characterPrefab == HotDogGuy.characterName)
 		{
-			return PlayerData.SkinHotDogGuyPrice;
+			return 75000;
 		}
 		else if(characterPrefab == GoKarter.characterName)
 		{
-			return PlayerData.SkinGoKarterPrice;
+			return 75000;
 		}
 		else if(characterPrefab == Skeleton.characterName)
 		{
-			return PlayerData.SkinSkeletonPrice;
+			return 75000;
 		}
 		else if(characterPrefab == Cricket.characterName)
 		{
-			return PlayerData.SkinCricketPrice;
+			return 100000;
 		}
 		else if(characterPrefab == Slumboy.characterName)
 		{
-			return PlayerData.SkinSlumboyPrice;
+			return 75000;
 		}
 		
 		return 0;

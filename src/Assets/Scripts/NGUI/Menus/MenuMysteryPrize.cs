@@ -22,7 +22,7 @@ public class MenuMysteryPrize : IMenu
 	{
 		GoogleAnalytics.Instance.LogEvent("PrizeWall", "Pressed Buy", string.Empty, 0L);
 		
-        if (NMenuManager.Manager.CanSpendAmountAndPurchase(PlayerData.MysteryBoxPrice) == NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
+        if (NMenuManager.Manager.CanSpendAmountAndPurchase(750) == NMenuManager.PurchaseResult.HAS_ENOUGH_GOLD)
         {
             NMenuManager.Manager.DisplayMysteryBox();
         }
